@@ -1,0 +1,1 @@
+public enum AN_Bool { Yes, No}

@@ -1,0 +1,1 @@
+public enum AN_InAppType : int {  Consumable, NonConsumable, Subscription}
