@@ -226,12 +226,12 @@ public class GameServices_Google : IGameServices
 		if(result.IsSuccess)
 		{
 			Debug.Log("Connected to Google Play Services");
+			// Marked Pending before the loads are asked for, so ready is Pending until the load
+			// handlers report, even when they answer at once.
+			m_LoadedAchievements = DeferredBool.Pending;
+			m_LoadedBestDistance = DeferredBool.Pending;
 			SA_Singleton<GooglePlayManager>.Instance.LoadLeaderBoards();
 			SA_Singleton<GooglePlayManager>.Instance.LoadAchievements();
-			// Marked False here and set by the load handlers; ready stays False rather than
-			// Pending until they report.
-			m_LoadedAchievements = DeferredBool.False;
-			m_LoadedBestDistance = DeferredBool.False;
 			if(m_OnLoginComplete != null)
 			{
 				m_OnLoginComplete(true, string.Empty);

@@ -97,7 +97,7 @@ public class InputHUDBase : MonoBehaviour
 		if((current != null) && (session != null))
 		{
 			// The item button is enabled only when an item is held and no powerup is active.
-			current.SetItemButtonState((session.inventory != PowerupManager.Type.NONE) && (session.powerups.active == null));
+			current.SetItemButtonState((session.inventory != Powerup.None) && (session.powerups.active == null));
 		}
 	}
 

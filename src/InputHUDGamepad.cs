@@ -22,7 +22,7 @@ public class InputHUDGamepad : InputHUDBase
 	{
 		// Asin returns -PI/2..PI/2, so this scale maps it back to -1..1.
 		m_InverseTurnLimit = 1.0f / (Mathf.PI * 0.5f);
-		m_Sensitivity = GameSession.instance.sensitivityTouch;
+		m_Sensitivity = GameSession.instance.sensitivityGamepad;
 
 		base.Activate();
 	}
@@ -34,7 +34,7 @@ public class InputHUDGamepad : InputHUDBase
 		float raw = -Input.GetAxis("Horizontal");
 		// Asin makes small stick movements give finer turns; raw input of 0.5 gives about 0.33.
 		float circ = Mathf.Asin(raw) * m_InverseTurnLimit;
-		// The weight for the touch sensitivity setting blends the curved and linear responses; a
+		// The weight for the gamepad sensitivity setting blends the curved and linear responses; a
 		// weight of 1 is purely linear.
 		float weighted = Mathf.Lerp(circ, raw, m_LinearCtrlWeight[m_Sensitivity]);
 

@@ -19,11 +19,11 @@ public class PowerupChewToy : PowerupBase
 	private void OnDisable()
 	{
 		GameSession.instance.SelectPowerUp(Powerup.None);
-		m_CurrentCount = 100f;
+		m_CurrentCount = m_Count;
 	}
 
 	/// <summary>
-	/// Caps the shown count at m_Count, as OnDisable resets the current count to 100.
+	/// Caps the shown count at m_Count.
 	/// </summary>
 	public override int GetCount() { return ((int)m_CurrentCount) > m_Count ? m_Count : ((int)m_CurrentCount); }
 

@@ -96,6 +96,10 @@ public class UIPanelScoresCreateUser : BaseUIPanel
                 string text = "Passwords do not match";
                 UIPanelDialog.ShowDialog(text, () => InterfaceManager.instance.SetState(UIPanelHandle.ScoresCreateUser));
             }
+            else
+            {
+                GameServicesManager.instance.Login(AuthenticateCallbackMethod);
+            }
         }
     }
 

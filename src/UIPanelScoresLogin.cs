@@ -60,6 +60,10 @@ public class UIPanelScoresLogin : BaseUIPanel
                 string text = "Password must be at least 4 characters long";
                 UIPanelDialog.ShowDialog(text, () => InterfaceManager.instance.SetState(UIPanelHandle.ScoresLogin));
             }
+            else
+            {
+                GameServicesManager.instance.Login(AuthenticateCallbackMethod);
+            }
         }
     }
 

@@ -365,14 +365,15 @@ public class ZombieController : MonoBehaviour
 
 		while(currentZombie != null)
 		{
+			// The next link is read first, as GiveUp clears it.
+			var nextZombie = currentZombie.m_Next;
+
 			if (currentZombie.m_Runner.running)
 			{
 				currentZombie.GiveUp();
 			}
 
-			// The next link is read after GiveUp, which has already cleared it, so the walk stops
-			// after the first running zombie.
-			currentZombie = currentZombie.m_Next;
+			currentZombie = nextZombie;
 		}
 	}
 }

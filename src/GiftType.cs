@@ -1,0 +1,7 @@
+public enum GiftType
+{
+	None,
+	Coins,
+	Gems,
+	Powerup
+}
