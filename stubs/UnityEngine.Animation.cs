@@ -68,10 +68,6 @@ namespace UnityEngine
 			}
 		}
 
-		public AnimationCurve()
-		{
-		}
-
 		public Keyframe[] keys
 		{
 			get { return m_Keys.ToArray(); }
@@ -86,16 +82,6 @@ namespace UnityEngine
 					}
 				}
 			}
-		}
-
-		public int length
-		{
-			get { return m_Keys.Count; }
-		}
-
-		public Keyframe this[int index]
-		{
-			get { return m_Keys[index]; }
 		}
 
 		// Returns the index of the new key, or -1 when a key already sits at that time.
@@ -213,12 +199,6 @@ namespace UnityEngine
 		{
 			get { return isActiveAndEnabled; }
 		}
-
-		public float speed
-		{
-			get;
-			set;
-		} = 1f;
 
 		// CRC-32 of the name: stable across runs.
 		public static int StringToHash(string name)

@@ -628,12 +628,7 @@ namespace UnityEngine
 		// Finds an IEnumerator method of any access level by name.
 		public Coroutine StartCoroutine(string methodName)
 		{
-			return StartCoroutine(methodName, null);
-		}
-
-		public Coroutine StartCoroutine(string methodName, object value)
-		{
-			MethodInfo method = EngineLoop.FindMethod(GetType(), methodName, value != null ? 1 : 0);
+			MethodInfo method = EngineLoop.FindMethod(GetType(), methodName, 0);
 			if (method == null || !typeof(IEnumerator).IsAssignableFrom(method.ReturnType))
 			{
 				Debug.LogError("Coroutine '" + methodName + "' couldn't be started!");
@@ -643,7 +638,7 @@ namespace UnityEngine
 			{
 				return null;
 			}
-			IEnumerator routine = (IEnumerator)method.Invoke(this, BindingFlags.DoNotWrapExceptions, null, value != null ? new object[] { value } : null, null);
+			IEnumerator routine = (IEnumerator)method.Invoke(this, BindingFlags.DoNotWrapExceptions, null, null, null);
 			return EngineLoop.StartCoroutine(this, routine, methodName);
 		}
 
@@ -686,16 +681,6 @@ namespace UnityEngine
 		public bool IsInvoking(string methodName)
 		{
 			return EngineLoop.IsInvoking(this, methodName);
-		}
-
-		public bool IsInvoking()
-		{
-			return EngineLoop.IsInvoking(this, null);
-		}
-
-		public static void print(object message)
-		{
-			Debug.Log(message);
 		}
 	}
 

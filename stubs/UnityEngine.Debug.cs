@@ -16,11 +16,6 @@ namespace UnityEngine
 			Log(message);
 		}
 
-		public static void LogFormat(string format, params object[] args)
-		{
-			Log(string.Format(format, args));
-		}
-
 		public static void LogWarning(object message)
 		{
 			Console.Error.WriteLine("warning: " + Format(message));
@@ -39,11 +34,6 @@ namespace UnityEngine
 		public static void LogError(object message, Object context)
 		{
 			LogError(message);
-		}
-
-		public static void LogErrorFormat(string format, params object[] args)
-		{
-			LogError(string.Format(format, args));
 		}
 
 		public static void LogException(Exception exception)

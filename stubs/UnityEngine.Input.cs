@@ -112,7 +112,7 @@ namespace UnityEngine
 		// Host side: the axis keeps this value until set again.
 		public static void SetAxis(string axisName, float value)
 		{
-			m_Axes[axisName] = Mathf.Clamp(value, -1f, 1f);
+			m_Axes[axisName] = value;
 		}
 
 		// Host side: GetKeyDown (and GetKey) are true for the next frame only.

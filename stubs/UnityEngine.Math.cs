@@ -8,17 +8,39 @@ namespace UnityEngine
 	{
 		public const float PI = (float)Math.PI;
 		public const float Infinity = float.PositiveInfinity;
-		public const float NegativeInfinity = float.NegativeInfinity;
 		public const float Epsilon = float.Epsilon;
 		public const float Deg2Rad = PI / 180f;
 		public const float Rad2Deg = 180f / PI;
 
-		public static float Abs(float f) { return Math.Abs(f); }
-		public static int Abs(int value) { return Math.Abs(value); }
-		public static float Min(float a, float b) { return a < b ? a : b; }
-		public static int Min(int a, int b) { return a < b ? a : b; }
-		public static float Max(float a, float b) { return a > b ? a : b; }
-		public static int Max(int a, int b) { return a > b ? a : b; }
+		public static float Abs(float f)
+		{
+			return Math.Abs(f);
+		}
+
+		public static int Abs(int value)
+		{
+			return Math.Abs(value);
+		}
+
+		public static float Min(float a, float b)
+		{
+			return a < b ? a : b;
+		}
+
+		public static int Min(int a, int b)
+		{
+			return a < b ? a : b;
+		}
+
+		public static float Max(float a, float b)
+		{
+			return a > b ? a : b;
+		}
+
+		public static int Max(int a, int b)
+		{
+			return a > b ? a : b;
+		}
 
 		public static float Clamp(float value, float min, float max)
 		{
@@ -46,9 +68,20 @@ namespace UnityEngine
 			return value;
 		}
 
-		public static float Clamp01(float value) { return Clamp(value, 0f, 1f); }
-		public static float Lerp(float a, float b, float t) { return a + (b - a) * Clamp01(t); }
-		public static float LerpUnclamped(float a, float b, float t) { return a + (b - a) * t; }
+		public static float Clamp01(float value)
+		{
+			return Clamp(value, 0f, 1f);
+		}
+
+		public static float Lerp(float a, float b, float t)
+		{
+			return a + (b - a) * Clamp01(t);
+		}
+
+		public static float LerpUnclamped(float a, float b, float t)
+		{
+			return a + (b - a) * t;
+		}
 
 		public static float InverseLerp(float a, float b, float value)
 		{
@@ -64,22 +97,80 @@ namespace UnityEngine
 			return Abs(b - a) < Max(1E-06f * Max(Abs(a), Abs(b)), Epsilon * 8f);
 		}
 
-		public static float Floor(float f) { return (float)Math.Floor(f); }
-		public static float Ceil(float f) { return (float)Math.Ceiling(f); }
-		public static int FloorToInt(float f) { return (int)Math.Floor(f); }
-		public static int CeilToInt(float f) { return (int)Math.Ceiling(f); }
-		public static float Round(float f) { return (float)Math.Round(f); }
-		public static int RoundToInt(float f) { return (int)Math.Round(f); }
-		public static float Sign(float f) { return f >= 0f ? 1f : -1f; }
-		public static float Sqrt(float f) { return (float)Math.Sqrt(f); }
-		public static float Sin(float f) { return (float)Math.Sin(f); }
-		public static float Cos(float f) { return (float)Math.Cos(f); }
-		public static float Tan(float f) { return (float)Math.Tan(f); }
-		public static float Asin(float f) { return (float)Math.Asin(f); }
-		public static float Acos(float f) { return (float)Math.Acos(f); }
-		public static float Atan(float f) { return (float)Math.Atan(f); }
-		public static float Atan2(float y, float x) { return (float)Math.Atan2(y, x); }
-		public static float Pow(float f, float p) { return (float)Math.Pow(f, p); }
+		public static float Floor(float f)
+		{
+			return (float)Math.Floor(f);
+		}
+
+		public static float Ceil(float f)
+		{
+			return (float)Math.Ceiling(f);
+		}
+
+		public static int FloorToInt(float f)
+		{
+			return (int)Math.Floor(f);
+		}
+
+		public static int CeilToInt(float f)
+		{
+			return (int)Math.Ceiling(f);
+		}
+
+		public static float Round(float f)
+		{
+			return (float)Math.Round(f);
+		}
+
+		public static int RoundToInt(float f)
+		{
+			return (int)Math.Round(f);
+		}
+
+		public static float Sign(float f)
+		{
+			return f >= 0f ? 1f : -1f;
+		}
+
+		public static float Sqrt(float f)
+		{
+			return (float)Math.Sqrt(f);
+		}
+
+		public static float Sin(float f)
+		{
+			return (float)Math.Sin(f);
+		}
+
+		public static float Cos(float f)
+		{
+			return (float)Math.Cos(f);
+		}
+
+		public static float Tan(float f)
+		{
+			return (float)Math.Tan(f);
+		}
+
+		public static float Asin(float f)
+		{
+			return (float)Math.Asin(f);
+		}
+
+		public static float Acos(float f)
+		{
+			return (float)Math.Acos(f);
+		}
+
+		public static float Atan2(float y, float x)
+		{
+			return (float)Math.Atan2(y, x);
+		}
+
+		public static float Pow(float f, float p)
+		{
+			return (float)Math.Pow(f, p);
+		}
 
 		public static float Repeat(float t, float length)
 		{
@@ -162,15 +253,45 @@ namespace UnityEngine
 			}
 		}
 
-		public static Vector2 zero { get { return new Vector2(0f, 0f); } }
-		public static Vector2 one { get { return new Vector2(1f, 1f); } }
-		public static Vector2 up { get { return new Vector2(0f, 1f); } }
-		public static Vector2 down { get { return new Vector2(0f, -1f); } }
-		public static Vector2 left { get { return new Vector2(-1f, 0f); } }
-		public static Vector2 right { get { return new Vector2(1f, 0f); } }
+		public static Vector2 zero
+		{
+			get { return new Vector2(0f, 0f); }
+		}
 
-		public float sqrMagnitude { get { return x * x + y * y; } }
-		public float magnitude { get { return (float)Math.Sqrt(x * x + y * y); } }
+		public static Vector2 one
+		{
+			get { return new Vector2(1f, 1f); }
+		}
+
+		public static Vector2 up
+		{
+			get { return new Vector2(0f, 1f); }
+		}
+
+		public static Vector2 down
+		{
+			get { return new Vector2(0f, -1f); }
+		}
+
+		public static Vector2 left
+		{
+			get { return new Vector2(-1f, 0f); }
+		}
+
+		public static Vector2 right
+		{
+			get { return new Vector2(1f, 0f); }
+		}
+
+		public float sqrMagnitude
+		{
+			get { return x * x + y * y; }
+		}
+
+		public float magnitude
+		{
+			get { return (float)Math.Sqrt(x * x + y * y); }
+		}
 
 		public Vector2 normalized
 		{
@@ -197,14 +318,15 @@ namespace UnityEngine
 			}
 		}
 
-		public void Set(float newX, float newY)
+		public static float Distance(Vector2 a, Vector2 b)
 		{
-			x = newX;
-			y = newY;
+			return (a - b).magnitude;
 		}
 
-		public static float Distance(Vector2 a, Vector2 b) { return (a - b).magnitude; }
-		public static float Dot(Vector2 a, Vector2 b) { return a.x * b.x + a.y * b.y; }
+		public static float Dot(Vector2 a, Vector2 b)
+		{
+			return a.x * b.x + a.y * b.y;
+		}
 
 		public static float Angle(Vector2 from, Vector2 to)
 		{
@@ -234,23 +356,75 @@ namespace UnityEngine
 			return current + delta / dist * maxDistanceDelta;
 		}
 
-		public static Vector2 Scale(Vector2 a, Vector2 b) { return new Vector2(a.x * b.x, a.y * b.y); }
+		public static Vector2 Scale(Vector2 a, Vector2 b)
+		{
+			return new Vector2(a.x * b.x, a.y * b.y);
+		}
 
-		public static Vector2 operator +(Vector2 a, Vector2 b) { return new Vector2(a.x + b.x, a.y + b.y); }
-		public static Vector2 operator -(Vector2 a, Vector2 b) { return new Vector2(a.x - b.x, a.y - b.y); }
-		public static Vector2 operator -(Vector2 a) { return new Vector2(-a.x, -a.y); }
-		public static Vector2 operator *(Vector2 a, float d) { return new Vector2(a.x * d, a.y * d); }
-		public static Vector2 operator *(float d, Vector2 a) { return new Vector2(a.x * d, a.y * d); }
-		public static Vector2 operator /(Vector2 a, float d) { return new Vector2(a.x / d, a.y / d); }
-		public static bool operator ==(Vector2 a, Vector2 b) { return (a - b).sqrMagnitude < 9.99999944E-11f; }
-		public static bool operator !=(Vector2 a, Vector2 b) { return !(a == b); }
+		public static Vector2 operator +(Vector2 a, Vector2 b)
+		{
+			return new Vector2(a.x + b.x, a.y + b.y);
+		}
 
-		public static implicit operator Vector2(Vector3 v) { return new Vector2(v.x, v.y); }
-		public static implicit operator Vector3(Vector2 v) { return new Vector3(v.x, v.y, 0f); }
+		public static Vector2 operator -(Vector2 a, Vector2 b)
+		{
+			return new Vector2(a.x - b.x, a.y - b.y);
+		}
 
-		public bool Equals(Vector2 other) { return x.Equals(other.x) && y.Equals(other.y); }
-		public override bool Equals(object other) { return other is Vector2 && Equals((Vector2)other); }
-		public override int GetHashCode() { return x.GetHashCode() ^ (y.GetHashCode() << 2); }
+		public static Vector2 operator -(Vector2 a)
+		{
+			return new Vector2(-a.x, -a.y);
+		}
+
+		public static Vector2 operator *(Vector2 a, float d)
+		{
+			return new Vector2(a.x * d, a.y * d);
+		}
+
+		public static Vector2 operator *(float d, Vector2 a)
+		{
+			return new Vector2(a.x * d, a.y * d);
+		}
+
+		public static Vector2 operator /(Vector2 a, float d)
+		{
+			return new Vector2(a.x / d, a.y / d);
+		}
+
+		public static bool operator ==(Vector2 a, Vector2 b)
+		{
+			return (a - b).sqrMagnitude < 9.99999944E-11f;
+		}
+
+		public static bool operator !=(Vector2 a, Vector2 b)
+		{
+			return !(a == b);
+		}
+
+		public static implicit operator Vector2(Vector3 v)
+		{
+			return new Vector2(v.x, v.y);
+		}
+
+		public static implicit operator Vector3(Vector2 v)
+		{
+			return new Vector3(v.x, v.y, 0f);
+		}
+
+		public bool Equals(Vector2 other)
+		{
+			return x.Equals(other.x) && y.Equals(other.y);
+		}
+
+		public override bool Equals(object other)
+		{
+			return other is Vector2 && Equals((Vector2)other);
+		}
+
+		public override int GetHashCode()
+		{
+			return x.GetHashCode() ^ (y.GetHashCode() << 2);
+		}
 
 		public override string ToString()
 		{
@@ -302,29 +476,64 @@ namespace UnityEngine
 			}
 		}
 
-		public static Vector3 zero { get { return new Vector3(0f, 0f, 0f); } }
-		public static Vector3 one { get { return new Vector3(1f, 1f, 1f); } }
-		public static Vector3 up { get { return new Vector3(0f, 1f, 0f); } }
-		public static Vector3 down { get { return new Vector3(0f, -1f, 0f); } }
-		public static Vector3 left { get { return new Vector3(-1f, 0f, 0f); } }
-		public static Vector3 right { get { return new Vector3(1f, 0f, 0f); } }
-		public static Vector3 forward { get { return new Vector3(0f, 0f, 1f); } }
-		public static Vector3 back { get { return new Vector3(0f, 0f, -1f); } }
+		public static Vector3 zero
+		{
+			get { return new Vector3(0f, 0f, 0f); }
+		}
 
-		public float sqrMagnitude { get { return x * x + y * y + z * z; } }
-		public float magnitude { get { return (float)Math.Sqrt(x * x + y * y + z * z); } }
-		public Vector3 normalized { get { return Normalize(this); } }
+		public static Vector3 one
+		{
+			get { return new Vector3(1f, 1f, 1f); }
+		}
+
+		public static Vector3 up
+		{
+			get { return new Vector3(0f, 1f, 0f); }
+		}
+
+		public static Vector3 down
+		{
+			get { return new Vector3(0f, -1f, 0f); }
+		}
+
+		public static Vector3 left
+		{
+			get { return new Vector3(-1f, 0f, 0f); }
+		}
+
+		public static Vector3 right
+		{
+			get { return new Vector3(1f, 0f, 0f); }
+		}
+
+		public static Vector3 forward
+		{
+			get { return new Vector3(0f, 0f, 1f); }
+		}
+
+		public static Vector3 back
+		{
+			get { return new Vector3(0f, 0f, -1f); }
+		}
+
+		public float sqrMagnitude
+		{
+			get { return x * x + y * y + z * z; }
+		}
+
+		public float magnitude
+		{
+			get { return (float)Math.Sqrt(x * x + y * y + z * z); }
+		}
+
+		public Vector3 normalized
+		{
+			get { return Normalize(this); }
+		}
 
 		public void Normalize()
 		{
 			this = Normalize(this);
-		}
-
-		public void Set(float newX, float newY, float newZ)
-		{
-			x = newX;
-			y = newY;
-			z = newZ;
 		}
 
 		public static Vector3 Normalize(Vector3 value)
@@ -337,8 +546,15 @@ namespace UnityEngine
 			return zero;
 		}
 
-		public static float Distance(Vector3 a, Vector3 b) { return (a - b).magnitude; }
-		public static float Dot(Vector3 a, Vector3 b) { return a.x * b.x + a.y * b.y + a.z * b.z; }
+		public static float Distance(Vector3 a, Vector3 b)
+		{
+			return (a - b).magnitude;
+		}
+
+		public static float Dot(Vector3 a, Vector3 b)
+		{
+			return a.x * b.x + a.y * b.y + a.z * b.z;
+		}
 
 		public static Vector3 Cross(Vector3 a, Vector3 b)
 		{
@@ -373,20 +589,65 @@ namespace UnityEngine
 			return current + delta / dist * maxDistanceDelta;
 		}
 
-		public static Vector3 Scale(Vector3 a, Vector3 b) { return new Vector3(a.x * b.x, a.y * b.y, a.z * b.z); }
+		public static Vector3 Scale(Vector3 a, Vector3 b)
+		{
+			return new Vector3(a.x * b.x, a.y * b.y, a.z * b.z);
+		}
 
-		public static Vector3 operator +(Vector3 a, Vector3 b) { return new Vector3(a.x + b.x, a.y + b.y, a.z + b.z); }
-		public static Vector3 operator -(Vector3 a, Vector3 b) { return new Vector3(a.x - b.x, a.y - b.y, a.z - b.z); }
-		public static Vector3 operator -(Vector3 a) { return new Vector3(-a.x, -a.y, -a.z); }
-		public static Vector3 operator *(Vector3 a, float d) { return new Vector3(a.x * d, a.y * d, a.z * d); }
-		public static Vector3 operator *(float d, Vector3 a) { return new Vector3(a.x * d, a.y * d, a.z * d); }
-		public static Vector3 operator /(Vector3 a, float d) { return new Vector3(a.x / d, a.y / d, a.z / d); }
-		public static bool operator ==(Vector3 a, Vector3 b) { return (a - b).sqrMagnitude < 9.99999944E-11f; }
-		public static bool operator !=(Vector3 a, Vector3 b) { return !(a == b); }
+		public static Vector3 operator +(Vector3 a, Vector3 b)
+		{
+			return new Vector3(a.x + b.x, a.y + b.y, a.z + b.z);
+		}
 
-		public bool Equals(Vector3 other) { return x.Equals(other.x) && y.Equals(other.y) && z.Equals(other.z); }
-		public override bool Equals(object other) { return other is Vector3 && Equals((Vector3)other); }
-		public override int GetHashCode() { return x.GetHashCode() ^ (y.GetHashCode() << 2) ^ (z.GetHashCode() >> 2); }
+		public static Vector3 operator -(Vector3 a, Vector3 b)
+		{
+			return new Vector3(a.x - b.x, a.y - b.y, a.z - b.z);
+		}
+
+		public static Vector3 operator -(Vector3 a)
+		{
+			return new Vector3(-a.x, -a.y, -a.z);
+		}
+
+		public static Vector3 operator *(Vector3 a, float d)
+		{
+			return new Vector3(a.x * d, a.y * d, a.z * d);
+		}
+
+		public static Vector3 operator *(float d, Vector3 a)
+		{
+			return new Vector3(a.x * d, a.y * d, a.z * d);
+		}
+
+		public static Vector3 operator /(Vector3 a, float d)
+		{
+			return new Vector3(a.x / d, a.y / d, a.z / d);
+		}
+
+		public static bool operator ==(Vector3 a, Vector3 b)
+		{
+			return (a - b).sqrMagnitude < 9.99999944E-11f;
+		}
+
+		public static bool operator !=(Vector3 a, Vector3 b)
+		{
+			return !(a == b);
+		}
+
+		public bool Equals(Vector3 other)
+		{
+			return x.Equals(other.x) && y.Equals(other.y) && z.Equals(other.z);
+		}
+
+		public override bool Equals(object other)
+		{
+			return other is Vector3 && Equals((Vector3)other);
+		}
+
+		public override int GetHashCode()
+		{
+			return x.GetHashCode() ^ (y.GetHashCode() << 2) ^ (z.GetHashCode() >> 2);
+		}
 
 		public override string ToString()
 		{
@@ -409,7 +670,10 @@ namespace UnityEngine
 			this.w = w;
 		}
 
-		public static Quaternion identity { get { return new Quaternion(0f, 0f, 0f, 1f); } }
+		public static Quaternion identity
+		{
+			get { return new Quaternion(0f, 0f, 0f, 1f); }
+		}
 
 		// Unity's convention: rotate about z, then x, then y (q = qy * qx * qz).
 		public static Quaternion Euler(float x, float y, float z)
@@ -423,7 +687,10 @@ namespace UnityEngine
 			return qy * qx * qz;
 		}
 
-		public static Quaternion Euler(Vector3 euler) { return Euler(euler.x, euler.y, euler.z); }
+		public static Quaternion Euler(Vector3 euler)
+		{
+			return Euler(euler.x, euler.y, euler.z);
+		}
 
 		public static Quaternion AngleAxis(float angle, Vector3 axis)
 		{
@@ -447,7 +714,10 @@ namespace UnityEngine
 			return new Quaternion(-q.x / n, -q.y / n, -q.z / n, q.w / n);
 		}
 
-		public static float Dot(Quaternion a, Quaternion b) { return a.x * b.x + a.y * b.y + a.z * b.z + a.w * b.w; }
+		public static float Dot(Quaternion a, Quaternion b)
+		{
+			return a.x * b.x + a.y * b.y + a.z * b.z + a.w * b.w;
+		}
 
 		public static float Angle(Quaternion a, Quaternion b)
 		{
@@ -537,12 +807,30 @@ namespace UnityEngine
 				(xz - wy) * v.x + (yz + wx) * v.y + (1f - (xx + yy)) * v.z);
 		}
 
-		public static bool operator ==(Quaternion a, Quaternion b) { return Dot(a, b) > 0.999999f; }
-		public static bool operator !=(Quaternion a, Quaternion b) { return !(a == b); }
+		public static bool operator ==(Quaternion a, Quaternion b)
+		{
+			return Dot(a, b) > 0.999999f;
+		}
 
-		public bool Equals(Quaternion other) { return x.Equals(other.x) && y.Equals(other.y) && z.Equals(other.z) && w.Equals(other.w); }
-		public override bool Equals(object other) { return other is Quaternion && Equals((Quaternion)other); }
-		public override int GetHashCode() { return x.GetHashCode() ^ (y.GetHashCode() << 2) ^ (z.GetHashCode() >> 2) ^ (w.GetHashCode() >> 1); }
+		public static bool operator !=(Quaternion a, Quaternion b)
+		{
+			return !(a == b);
+		}
+
+		public bool Equals(Quaternion other)
+		{
+			return x.Equals(other.x) && y.Equals(other.y) && z.Equals(other.z) && w.Equals(other.w);
+		}
+
+		public override bool Equals(object other)
+		{
+			return other is Quaternion && Equals((Quaternion)other);
+		}
+
+		public override int GetHashCode()
+		{
+			return x.GetHashCode() ^ (y.GetHashCode() << 2) ^ (z.GetHashCode() >> 2) ^ (w.GetHashCode() >> 1);
+		}
 
 		public override string ToString()
 		{
@@ -559,12 +847,6 @@ namespace UnityEngine
 		{
 			m_Normal = Vector3.Normalize(inNormal);
 			m_Distance = -Vector3.Dot(m_Normal, inPoint);
-		}
-
-		public Plane(Vector3 inNormal, float d)
-		{
-			m_Normal = Vector3.Normalize(inNormal);
-			m_Distance = d;
 		}
 
 		public Plane(Vector3 a, Vector3 b, Vector3 c)
@@ -585,8 +867,10 @@ namespace UnityEngine
 			set { m_Distance = value; }
 		}
 
-		public float GetDistanceToPoint(Vector3 point) { return Vector3.Dot(m_Normal, point) + m_Distance; }
-		public bool GetSide(Vector3 point) { return GetDistanceToPoint(point) > 0f; }
+		public float GetDistanceToPoint(Vector3 point)
+		{
+			return Vector3.Dot(m_Normal, point) + m_Distance;
+		}
 	}
 
 	public struct Color : IEquatable<Color>
@@ -612,28 +896,60 @@ namespace UnityEngine
 			a = 1f;
 		}
 
-		public static Color white { get { return new Color(1f, 1f, 1f, 1f); } }
-		public static Color black { get { return new Color(0f, 0f, 0f, 1f); } }
-		public static Color red { get { return new Color(1f, 0f, 0f, 1f); } }
-		public static Color green { get { return new Color(0f, 1f, 0f, 1f); } }
-		public static Color blue { get { return new Color(0f, 0f, 1f, 1f); } }
-		public static Color yellow { get { return new Color(1f, 0.921568632f, 0.0156862754f, 1f); } }
-		public static Color cyan { get { return new Color(0f, 1f, 1f, 1f); } }
-		public static Color magenta { get { return new Color(1f, 0f, 1f, 1f); } }
-		public static Color gray { get { return new Color(0.5f, 0.5f, 0.5f, 1f); } }
-		public static Color grey { get { return new Color(0.5f, 0.5f, 0.5f, 1f); } }
-		public static Color clear { get { return new Color(0f, 0f, 0f, 0f); } }
-
-		public static Color Lerp(Color a, Color b, float t)
+		public static Color white
 		{
-			t = Mathf.Clamp01(t);
-			return new Color(a.r + (b.r - a.r) * t, a.g + (b.g - a.g) * t, a.b + (b.b - a.b) * t, a.a + (b.a - a.a) * t);
+			get { return new Color(1f, 1f, 1f, 1f); }
 		}
 
-		public static Color operator *(Color a, float f) { return new Color(a.r * f, a.g * f, a.b * f, a.a * f); }
-		public static Color operator *(Color a, Color b) { return new Color(a.r * b.r, a.g * b.g, a.b * b.b, a.a * b.a); }
-		public static Color operator +(Color a, Color b) { return new Color(a.r + b.r, a.g + b.g, a.b + b.b, a.a + b.a); }
-		public static Color operator -(Color a, Color b) { return new Color(a.r - b.r, a.g - b.g, a.b - b.b, a.a - b.a); }
+		public static Color black
+		{
+			get { return new Color(0f, 0f, 0f, 1f); }
+		}
+
+		public static Color red
+		{
+			get { return new Color(1f, 0f, 0f, 1f); }
+		}
+
+		public static Color green
+		{
+			get { return new Color(0f, 1f, 0f, 1f); }
+		}
+
+		public static Color blue
+		{
+			get { return new Color(0f, 0f, 1f, 1f); }
+		}
+
+		public static Color yellow
+		{
+			get { return new Color(1f, 0.921568632f, 0.0156862754f, 1f); }
+		}
+
+		public static Color cyan
+		{
+			get { return new Color(0f, 1f, 1f, 1f); }
+		}
+
+		public static Color magenta
+		{
+			get { return new Color(1f, 0f, 1f, 1f); }
+		}
+
+		public static Color gray
+		{
+			get { return new Color(0.5f, 0.5f, 0.5f, 1f); }
+		}
+
+		public static Color grey
+		{
+			get { return new Color(0.5f, 0.5f, 0.5f, 1f); }
+		}
+
+		public static Color clear
+		{
+			get { return new Color(0f, 0f, 0f, 0f); }
+		}
 
 		public static bool operator ==(Color lhs, Color rhs)
 		{
@@ -644,13 +960,30 @@ namespace UnityEngine
 			return dr * dr + dg * dg + db * db + da * da < 9.99999944E-11f;
 		}
 
-		public static bool operator !=(Color lhs, Color rhs) { return !(lhs == rhs); }
+		public static bool operator !=(Color lhs, Color rhs)
+		{
+			return !(lhs == rhs);
+		}
 
-		public static implicit operator Color(Color32 c) { return new Color(c.r / 255f, c.g / 255f, c.b / 255f, c.a / 255f); }
+		public static implicit operator Color(Color32 c)
+		{
+			return new Color(c.r / 255f, c.g / 255f, c.b / 255f, c.a / 255f);
+		}
 
-		public bool Equals(Color other) { return r.Equals(other.r) && g.Equals(other.g) && b.Equals(other.b) && a.Equals(other.a); }
-		public override bool Equals(object other) { return other is Color && Equals((Color)other); }
-		public override int GetHashCode() { return r.GetHashCode() ^ (g.GetHashCode() << 2) ^ (b.GetHashCode() >> 2) ^ (a.GetHashCode() >> 1); }
+		public bool Equals(Color other)
+		{
+			return r.Equals(other.r) && g.Equals(other.g) && b.Equals(other.b) && a.Equals(other.a);
+		}
+
+		public override bool Equals(object other)
+		{
+			return other is Color && Equals((Color)other);
+		}
+
+		public override int GetHashCode()
+		{
+			return r.GetHashCode() ^ (g.GetHashCode() << 2) ^ (b.GetHashCode() >> 2) ^ (a.GetHashCode() >> 1);
+		}
 
 		public override string ToString()
 		{
