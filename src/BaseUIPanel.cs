@@ -15,10 +15,10 @@ public abstract class BaseUIPanel : MonoBehaviour
 	private PanelContents m_Contents;
 
 	/// <summary>
-	/// The frame whose back key a panel has already taken, so a panel shown by that press does not
-	/// take it again.
+	/// A panel shown in this frame leaves the frame's back key alone, as another panel's back
+	/// press may have shown it.
 	/// </summary>
-	private static int s_BackFrame = -1;
+	private int m_ShownFrame = -1;
 
 	//---------------------------------------------------------------------
 
@@ -44,6 +44,7 @@ public abstract class BaseUIPanel : MonoBehaviour
 	public void Show()
 	{
 		isActiveUIPanel = true;
+		m_ShownFrame = Time.frameCount;
 		if(m_Contents != null)
 		{
 			m_Contents.Show();
@@ -67,9 +68,8 @@ public abstract class BaseUIPanel : MonoBehaviour
 
 	protected virtual void Update()
 	{
-		if(isActiveUIPanel && Input.GetKeyDown(KeyCode.Escape) && (s_BackFrame != Time.frameCount))
+		if(isActiveUIPanel && Input.GetKeyDown(KeyCode.Escape) && (m_ShownFrame != Time.frameCount))
 		{
-			s_BackFrame = Time.frameCount;
 			OnBackButton();
 		}
 	}
