@@ -110,8 +110,17 @@ public class UIPanelDialog : BaseUIPanel
 
 	protected override void OnBackButton()
 	{
-		// Back acts as No; with no No callback it only marks the dialog handled.
-		OnButtonPressNo();
+		// Back acts as No. Without a No callback the one button only closes the dialog (each such
+		// caller's Yes returns to its panel), so back presses that; marking it handled alone
+		// would leave the dialog up with its button dead.
+		if(s_OnNo == null)
+		{
+			OnButtonPressYes();
+		}
+		else
+		{
+			OnButtonPressNo();
+		}
 	}
 
 
