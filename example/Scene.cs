@@ -42,6 +42,7 @@ public static class Scene
 		AudioManager audio = Make("Audio", r).AddComponent<AudioManager>();
 		Set(audio, "m_Effects", Array.ConvertAll(Enum.GetNames(typeof(AudioManager.SoundEffect)), n => new AudioClip(n)));
 		Fill(audio);
+		Get<AudioSource>(audio, "m_MusicSource").clip = new AudioClip("Music");
 
 		Fill(Make("Background", r).AddComponent<ScreenBackground>());
 		GameObject services = Make("Services", r);
@@ -339,7 +340,7 @@ public static class Scene
 		Within(start, "m_GroupServices", "m_RecordTextServices");
 		Within(start, "m_GroupServicesAuto", "m_RecordTextServicesAuto");
 		Within(start, "m_GroupNoServices", "m_RecordTextNoServices");
-		GameObject[] faceCam = Children(Get<GameObject>(start, "m_GroupEPFace").transform, true, "FaceCamOff", "FaceCamMicrophone", "FaceCamCamera");
+		GameObject[] faceCam = Children(Get<GameObject>(start, "m_GroupEPFace").transform, true, "IconFaceCamOff", "IconFaceCamMicrophone", "IconFaceCamCamera");
 		Array.ForEach(faceCam, b => b.AddComponent<GeoButton>());
 		Set(start, "m_FaceCamButtons", faceCam);
 
