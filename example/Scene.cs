@@ -165,7 +165,7 @@ public static class Scene
 
 	private static GameObject[] PowerupIcons(Transform parent)
 	{
-		return Children(parent, false, Array.ConvertAll(POWERUP_DESCRIPTIONS, d => "Icon" + d.Substring(0, d.IndexOf(':')).Replace(" ", string.Empty)));
+		return Children(parent, false, Array.ConvertAll(Enum.GetNames(typeof(global::Powerup))[1..], n => "Icon" + n));
 	}
 
 	//---------------------------------------------------------------------
@@ -353,6 +353,12 @@ public static class Scene
 		UIPanelStore.StoreItem[] items = StoreItems();
 		Set(store, "m_Items", items);
 		Set(store, "m_Icons", Icons(store.transform, "Icons", t => Children(t, false, Array.ConvertAll(items, item => "Icon" + (item.powerup == global::Powerup.None ? item.billingID : item.powerup.ToString())))));
+		Fill(store);
+		Within(store, "m_ItemCounter", "m_ItemCounterText");
+
+		UIPanelGameOver gameOver = Panel<UIPanelGameOver>(panels);
+		Fill(gameOver);
+		Get<Text>(gameOver, "m_AdCountText").text = "0";
 
 		UIPanelDialog dialog = Panel<UIPanelDialog>(panels);
 		Set(dialog, "m_YesObjects", Children(dialog.transform, false, "YesTick", "YesStar"));
@@ -391,7 +397,7 @@ public static class Scene
 
 		BaseUIPanel[] all = new BaseUIPanel[] {
 			Panel<UIPanelSplashScreen>(panels), start, settings, store, selection, gift,
-			Panel<UIPanelGameOver>(panels), Panel<UIPanelNewRecord>(panels), Panel<UIPanelSnapshot>(panels),
+			gameOver, Panel<UIPanelNewRecord>(panels), Panel<UIPanelSnapshot>(panels),
 			dialog, Panel<UIPanelThinking>(panels), Panel<UIPanelScoresRoot>(panels),
 			login, createUser, leaderboard, achievements };
 		foreach(BaseUIPanel panel in all)
