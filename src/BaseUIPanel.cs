@@ -29,12 +29,10 @@ public abstract class BaseUIPanel : MonoBehaviour
 	//---------------------------------------------------------------------
 
 	/// <summary>
-	/// Called by InterfaceManager as it wakes, so panels keep Awake for themselves. A new scene
-	/// starts with no back key taken.
+	/// Called by InterfaceManager as it wakes, so panels keep Awake for themselves.
 	/// </summary>
 	public void Initialise()
 	{
-		s_BackFrame = -1;
 		if(m_Contents != null)
 		{
 			m_Contents.Initialise(false);
