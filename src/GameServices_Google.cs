@@ -252,7 +252,6 @@ public class GameServices_Google : IGameServices
 
 	private void ActionLeaderboardsLoaded(GooglePlayResult result)
 	{
-		GooglePlayManager.ActionLeaderboardsLoaded -= ActionLeaderboardsLoaded;
 		if(result.IsSucceeded)
 		{
 			// We received the Leaderboards from the Google Account
@@ -286,7 +285,6 @@ public class GameServices_Google : IGameServices
 
 	private void ActionAchievementsLoaded(GooglePlayResult result)
 	{
-		GooglePlayManager.ActionAchievementsLoaded -= ActionAchievementsLoaded;
 		if(result.IsSucceeded)
 		{
 			m_LoadedAchievements = DeferredBool.True;
