@@ -35,6 +35,7 @@ public class Host
 			case "tilt": Input.gyro.attitude = Quaternion.Euler(0f, -Number(argument), 0f); EngineLoop.Frame(FRAME); break;
 			case "touch": Touch(argument.Split(' ')); break;
 			case "type": Type(argument); break;
+			case "standin": StandIn(argument.Split(' ')); break;
 			case "screen": case "": break;
 			default: return "unknown command: " + line + "\n";
 		}
@@ -47,19 +48,36 @@ public class Host
 	}
 
 	/// <summary>
-	/// A button: the public method of that component in the scene, the active one first.
+	/// A button: the public method of that component in the scene, the active one first; a word
+	/// after it is the method's one argument (e.g. InterfaceManager.SetState ScoresLogin).
 	/// </summary>
 	private static void Press(string target)
 	{
-		string[] parts = target.Split('.');
+		string[] parts = target.Split(new char[] { '.', ' ' }, 3);
 		MonoBehaviour behaviour = Find(parts[0]);
-		MethodInfo method = behaviour == null ? null : behaviour.GetType().GetMethod(parts[1], BindingFlags.Instance | BindingFlags.Public, null, System.Type.EmptyTypes, null);
+		MethodInfo method = behaviour == null ? null : Array.Find(behaviour.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public), m => m.Name == parts[1] && m.GetParameters().Length == parts.Length - 2);
 		if(method == null)
 		{
 			throw new ArgumentException("no button " + target);
 		}
-		method.Invoke(behaviour, null);
+		System.Type type = parts.Length > 2 ? method.GetParameters()[0].ParameterType : null;
+		method.Invoke(behaviour, type == null ? null : new object[] { type.IsEnum ? Enum.Parse(type, parts[2]) : Convert.ChangeType(parts[2], type, CultureInfo.InvariantCulture) });
 		EngineLoop.Frame(FRAME);
+	}
+
+	/// <summary>
+	/// The Google Play stand-in: "friend NAME HUNDREDTHS" adds a friend's score, "fail" makes the
+	/// next sign-in fail; it always prints the scores submitted and the events reported.
+	/// </summary>
+	private static void StandIn(string[] words)
+	{
+		if(words[0] == "friend")
+		{
+			GooglePlayStandIn.AddFriendScore(words[1], long.Parse(words[2], CultureInfo.InvariantCulture));
+		}
+		GooglePlayStandIn.connectFails |= words[0] == "fail";
+		Debug.Log("stand-in: submitted " + string.Join(", ", GooglePlayStandIn.submitted.ConvertAll(s => s.score.ToString()))
+			+ "; events " + string.Join(", ", System.Linq.Enumerable.Select(GooglePlayStandIn.events, e => e.Key + "=" + e.Value)));
 	}
 
 	/// <summary>
