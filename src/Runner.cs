@@ -56,6 +56,7 @@ public class Runner : MonoBehaviour
 	private float m_ActiveSpeedLimit;
 	
 	private float m_StartingSpeedLimit;
+	private bool m_SlowStopping;
 	
 	private bool m_Running;
 	private bool m_Idle;
@@ -120,6 +121,7 @@ public class Runner : MonoBehaviour
 		// The limit read here becomes the base for every wave's limit, so changing speedLimit
 		// after enabling has no effect until the next OnEnable.
 		m_StartingSpeedLimit = m_SpeedLimit;
+		m_SlowStopping = false;
 		
 		// One second stands in for the first step's time until FixedUpdate stores a real delta.
 		m_DeltaTime = 1f;
@@ -244,12 +246,12 @@ public class Runner : MonoBehaviour
 	
 	public void SlowStop()
 	{
+		m_SlowStopping = true;
 		StartCoroutine(SlowStopCoroutine());
 	}
 	private IEnumerator SlowStopCoroutine()
 	{
-		// Lowers the limit to zero over time, but FixedUpdate recomputes m_ActiveSpeedLimit every
-		// step while running, so this only holds once running has stopped.
+		// Lowers the limit to zero over time; FixedUpdate leaves m_ActiveSpeedLimit to it meanwhile.
 		while(m_ActiveSpeedLimit > 0f)
 		{
 			yield return null;
@@ -269,7 +271,8 @@ public class Runner : MonoBehaviour
 			m_Speed = Vector2.Distance(m_RigidBody.position, m_OldPosition) / m_DeltaTime;
 			
 			// Calculate current speed limit
-			m_ActiveSpeedLimit = Mathf.Clamp(m_StartingSpeedLimit + GameSession.instance.wave * m_SpeedLimitIncrement, 1f, 7.5f) + m_LimitBoost;
+			if(!m_SlowStopping)
+				m_ActiveSpeedLimit = Mathf.Clamp(m_StartingSpeedLimit + GameSession.instance.wave * m_SpeedLimitIncrement, 1f, 7.5f) + m_LimitBoost;
 			
 			m_OldPosition = m_RigidBody.position;
 			
