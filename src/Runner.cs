@@ -123,8 +123,8 @@ public class Runner : MonoBehaviour
 		m_StartingSpeedLimit = m_SpeedLimit;
 		m_SlowStopping = false;
 		
-		// One second stands in for the first step's time until FixedUpdate stores a real delta.
-		m_DeltaTime = 1f;
+		// The fixed step stands in for the first step's time until FixedUpdate stores a real delta.
+		m_DeltaTime = Time.fixedDeltaTime;
 		
 		ignorePenalties = false;
 		
