@@ -180,7 +180,6 @@ public class GameSession : MonoBehaviour
 		StopAllCoroutines();
 		Time.timeScale = 1f;
 		m_Powerups.DeactivatePowerup();
-		PropManager.instance.ResetRoad();
 		ZombieManager.instance.ResetZombies();
 		EffectsManager.instance.ResetEffects();
 		ChewToyPool.instance.PoolAll();
@@ -190,6 +189,8 @@ public class GameSession : MonoBehaviour
 		player.rigidBody.position = m_StartPosition;
 		player.rigidBody.rotation = 0f;
 		player.gameObject.SetActive(true);
+		// Laid after the runner is back at the start, as the road is laid ahead of it.
+		PropManager.instance.ResetRoad();
 
 		raceCoinage = 0;
 		raceGems = 0;
