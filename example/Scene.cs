@@ -111,6 +111,7 @@ public static class Scene
 		Set(controller, "m_DashStamina", 0.3f);
 		Set(controller, "m_StaminaRecharge", 0.1f);
 		Set(controller, "m_StaminaRechargeBoost", 0.2f);
+		Set(controller, "m_StuckSpeed", 1f);
 		Fill(controller);
 		Get<GameObject>(controller, "m_FoodHalo").SetActive(false);
 		Get<TrailRenderer>(controller, "m_TurboTrail").enabled = false;
@@ -291,6 +292,7 @@ public static class Scene
 			Pool<ObjectPool>("Level1", zombies.transform, 10, (go, i) => BuildZombie(go, 4.5f)),
 			Pool<ObjectPool>("Level2", zombies.transform, 6, (go, i) => BuildZombie(go, 5.5f)) });
 		Set(manager, "m_SpawnChance", new float[] { 0.5f, 0.5f });
+		Set(manager, "m_ZombieQuota", 2);
 	}
 
 	private static void BuildZombie(GameObject go, float speedLimit)
