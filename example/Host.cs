@@ -129,8 +129,8 @@ public class Host
 	//---------------------------------------------------------------------
 
 	/// <summary>
-	/// The interface state, the shown panel's active parts with their texts, and in a race the
-	/// HUD's figures.
+	/// The interface state, the shown panel's active parts with their texts (and bars not full),
+	/// and in a race the HUD's figures, the chasing zombies and the dash trail.
 	/// </summary>
 	public static string Screen()
 	{
@@ -151,6 +151,8 @@ public class Host
 			PowerupBase active = GameSession.instance.powerups.active;
 			text.AppendLine(string.Format(CultureInfo.InvariantCulture, "  stamina {0:F2}  speed {1:F1}  x {2:F1}  wave {3}  {4}", player.stamina, player.speed,
 				player.rigidBody.position.x, GameSession.instance.wave, active == null ? string.Empty : active.id + " life " + active.life.ToString("F2", CultureInfo.InvariantCulture)));
+			Transform trails = Scene.Get<Transform>(Scene.Get<ObjectPool>(EffectsManager.instance, "m_TrailPool"), "m_ActiveRoot");
+			text.AppendLine("  chasers " + ZombieController.count + (trails.childCount > 0 ? "  dash trail" : string.Empty));
 			Parts(InputHUDBase.current.transform, text);
 			Parts(TutorialPopup.instance.transform, text);
 		}
@@ -183,6 +185,13 @@ public class Host
 				if(image.sprite != null)
 				{
 					line.Append(": " + image.sprite.name);
+				}
+			}
+			foreach(Image bar in Walk<Image>(part.transform))
+			{
+				if(bar.fillAmount < 1f)
+				{
+					line.Append(" [" + bar.fillAmount.ToString("F2", CultureInfo.InvariantCulture) + "]");
 				}
 			}
 			for(int j = 0; j < part.transform.childCount; j++)
