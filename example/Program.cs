@@ -10,7 +10,7 @@ public static class Program
 	public static void Main(string[] args)
 	{
 		Host host = new Host();
-		Console.Write(Host.Screen());
+		Console.Write(host.Do("wait 0.02"));
 		string line;
 		while(!Application.quitRequested && (line = Console.ReadLine()) != null)
 		{
