@@ -42,11 +42,6 @@ namespace UnityEngine.Advertisements
 			return standInReady;
 		}
 
-		public static bool IsReady(string zoneId)
-		{
-			return standInReady;
-		}
-
 		/// <summary>
 		/// Shows an ad of the given zone. When no ad is ready the callback gets Failed.
 		/// </summary>

@@ -32,10 +32,6 @@ public static class Everyplay
 	private static bool s_FaceCamPermission = false;
 	private static bool s_FaceCamSession = false;
 	private static bool s_FaceCamAudioOnly = false;
-	private static bool s_FaceCamPreviewVisible = false;
-
-	public static bool standInFaceCamAudioOnly { get { return s_FaceCamAudioOnly; } }
-	public static bool standInFaceCamPreviewVisible { get { return s_FaceCamPreviewVisible; } }
 
 	static Everyplay()
 	{
@@ -55,7 +51,6 @@ public static class Everyplay
 		s_FaceCamPermission = false;
 		s_FaceCamSession = false;
 		s_FaceCamAudioOnly = false;
-		s_FaceCamPreviewVisible = false;
 	}
 
 	// ----- Recording -----
@@ -176,10 +171,5 @@ public static class Everyplay
 	public static void FaceCamSetAudioOnly(bool audioOnly)
 	{
 		s_FaceCamAudioOnly = audioOnly;
-	}
-
-	public static void FaceCamSetPreviewVisible(bool visible)
-	{
-		s_FaceCamPreviewVisible = visible;
 	}
 }

@@ -404,14 +404,6 @@ public class GooglePlayManager : SA_Singleton<GooglePlayManager>
 		s_BoardsLoaded = false;
 	}
 
-	/// <summary>
-	/// The signed-in player, or null.
-	/// </summary>
-	public GooglePlayerTemplate player
-	{
-		get { return GooglePlayStandIn.signedIn ? new GooglePlayerTemplate(GooglePlayStandIn.PLAYER_NAME) : null; }
-	}
-
 	public void ShowAchievementsUI()
 	{
 		GooglePlayStandIn.Open("achievements");
@@ -582,13 +574,6 @@ public class GP_AppInvite
 	public string Id { get; private set; }
 	public string DeepLink { get; private set; }
 	public bool IsOpenedFromPlayStore { get; private set; }
-
-	public GP_AppInvite(string id, string deepLink, bool isOpenedFromPlayStore)
-	{
-		Id = id;
-		DeepLink = deepLink;
-		IsOpenedFromPlayStore = isOpenedFromPlayStore;
-	}
 }
 
 public class GP_RetrieveAppInviteResult : GooglePlayResult

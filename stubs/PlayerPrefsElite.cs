@@ -10,7 +10,6 @@ public static class PlayerPrefsElite
 
 	private const string TYPE_INT = "int";
 	private const string TYPE_FLOAT = "float";
-	private const string TYPE_STRING = "string";
 	private const string TYPE_BOOLEAN = "bool";
 
 	private static void Mark(string key, string type)
@@ -53,22 +52,6 @@ public static class PlayerPrefsElite
 	public static bool VerifyFloat(string key)
 	{
 		return Verify(key, TYPE_FLOAT);
-	}
-
-	public static void SetString(string key, string value)
-	{
-		PlayerPrefs.SetString(key, value);
-		Mark(key, TYPE_STRING);
-	}
-
-	public static string GetString(string key)
-	{
-		return PlayerPrefs.GetString(key);
-	}
-
-	public static bool VerifyString(string key)
-	{
-		return Verify(key, TYPE_STRING);
 	}
 
 	/// <summary>

@@ -198,11 +198,6 @@ namespace UnityEngine.Purchasing
 			return (T)(IStoreConfiguration)m_Configuration;
 		}
 
-		public ConfigurationBuilder AddProduct(string id, ProductType type)
-		{
-			return AddProduct(id, type, null);
-		}
-
 		public ConfigurationBuilder AddProduct(string id, ProductType type, IDs storeIDs)
 		{
 			string storeSpecificId;
@@ -265,7 +260,6 @@ namespace UnityEngine.Purchasing
 		/// </summary>
 		public string receipt { get; internal set; }
 		public string transactionID { get; internal set; }
-		public bool hasReceipt { get { return !string.IsNullOrEmpty(receipt); } }
 
 		public Product(ProductDefinition definition, ProductMetadata metadata, bool availableToPurchase)
 		{

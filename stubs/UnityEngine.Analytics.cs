@@ -39,10 +39,5 @@ namespace UnityEngine.Analytics
 			Debug.Log(text.ToString());
 			return AnalyticsResult.Ok;
 		}
-
-		public static AnalyticsResult CustomEvent(string customEventName)
-		{
-			return CustomEvent(customEventName, null);
-		}
 	}
 }

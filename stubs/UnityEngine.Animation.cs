@@ -68,40 +68,6 @@ namespace UnityEngine
 			}
 		}
 
-		public Keyframe[] keys
-		{
-			get { return m_Keys.ToArray(); }
-			set
-			{
-				m_Keys.Clear();
-				if (value != null)
-				{
-					foreach (Keyframe key in value)
-					{
-						Insert(key);
-					}
-				}
-			}
-		}
-
-		// Returns the index of the new key, or -1 when a key already sits at that time.
-		public int AddKey(float time, float value)
-		{
-			return AddKey(new Keyframe(time, value));
-		}
-
-		public int AddKey(Keyframe key)
-		{
-			foreach (Keyframe existing in m_Keys)
-			{
-				if (existing.time == key.time)
-				{
-					return -1;
-				}
-			}
-			return Insert(key);
-		}
-
 		private int Insert(Keyframe key)
 		{
 			int index = 0;
@@ -174,18 +140,12 @@ namespace UnityEngine
 			}
 			return new AnimationCurve(new Keyframe(timeStart, valueStart, 0f, 0f), new Keyframe(timeEnd, valueEnd, 0f, 0f));
 		}
-
-		public static AnimationCurve Constant(float timeStart, float timeEnd, float value)
-		{
-			return Linear(timeStart, value, timeEnd, value);
-		}
 	}
 
 	// No state machine: parameters are stored and the last trigger is recorded for the host.
 	public class Animator : Behaviour
 	{
 		private readonly Dictionary<int, float> m_Floats = new Dictionary<int, float>();
-		private readonly Dictionary<int, bool> m_Bools = new Dictionary<int, bool>();
 		private readonly HashSet<int> m_Triggers = new HashSet<int>();
 
 		// Hash of the last trigger set, 0 before any.
@@ -215,73 +175,15 @@ namespace UnityEngine
 			return unchecked((int)~crc);
 		}
 
-		public void SetTrigger(string name)
-		{
-			SetTrigger(StringToHash(name));
-		}
-
 		public void SetTrigger(int id)
 		{
 			m_Triggers.Add(id);
 			lastTrigger = id;
 		}
 
-		public void ResetTrigger(string name)
-		{
-			ResetTrigger(StringToHash(name));
-		}
-
-		public void ResetTrigger(int id)
-		{
-			m_Triggers.Remove(id);
-		}
-
-		// True while a trigger is set and not reset (nothing consumes triggers here).
-		public bool IsTriggerSet(int id)
-		{
-			return m_Triggers.Contains(id);
-		}
-
-		public void SetFloat(string name, float value)
-		{
-			SetFloat(StringToHash(name), value);
-		}
-
 		public void SetFloat(int id, float value)
 		{
 			m_Floats[id] = value;
-		}
-
-		public float GetFloat(string name)
-		{
-			return GetFloat(StringToHash(name));
-		}
-
-		public float GetFloat(int id)
-		{
-			float value;
-			return m_Floats.TryGetValue(id, out value) ? value : 0f;
-		}
-
-		public void SetBool(string name, bool value)
-		{
-			SetBool(StringToHash(name), value);
-		}
-
-		public void SetBool(int id, bool value)
-		{
-			m_Bools[id] = value;
-		}
-
-		public bool GetBool(string name)
-		{
-			return GetBool(StringToHash(name));
-		}
-
-		public bool GetBool(int id)
-		{
-			bool value;
-			return m_Bools.TryGetValue(id, out value) && value;
 		}
 	}
 }

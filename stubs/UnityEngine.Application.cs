@@ -3,18 +3,6 @@ using System;
 
 namespace UnityEngine
 {
-	public enum RuntimePlatform
-	{
-		OSXEditor = 0,
-		OSXPlayer = 1,
-		WindowsPlayer = 2,
-		WindowsEditor = 7,
-		IPhonePlayer = 8,
-		Android = 11,
-		LinuxPlayer = 13,
-		LinuxEditor = 16
-	}
-
 	public static class Application
 	{
 		// Raised by Quit; the host ends its run on it.
@@ -31,18 +19,6 @@ namespace UnityEngine
 			get { return false; }
 		}
 
-		public static bool isEditor
-		{
-			get { return false; }
-		}
-
-		// The game is a phone game: Android unless the host says otherwise.
-		public static RuntimePlatform platform
-		{
-			get;
-			set;
-		} = RuntimePlatform.Android;
-
 		public static void Quit()
 		{
 			quitRequested = true;
@@ -56,7 +32,6 @@ namespace UnityEngine
 		internal static void ResetState()
 		{
 			quitRequested = false;
-			platform = RuntimePlatform.Android;
 		}
 	}
 
@@ -69,12 +44,6 @@ namespace UnityEngine
 			set;
 		} = 720;
 
-		public static int height
-		{
-			get;
-			set;
-		} = 1280;
-
 		public static float dpi
 		{
 			get;
@@ -84,7 +53,6 @@ namespace UnityEngine
 		internal static void ResetState()
 		{
 			width = 720;
-			height = 1280;
 			dpi = 320f;
 		}
 	}

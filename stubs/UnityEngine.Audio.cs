@@ -28,25 +28,7 @@ namespace UnityEngine
 			set;
 		}
 
-		public float volume
-		{
-			get;
-			set;
-		} = 1f;
-
-		public float pitch
-		{
-			get;
-			set;
-		} = 1f;
-
-		public bool mute
-		{
-			get;
-			set;
-		}
-
-		// True after Play until Stop or Pause.
+		// True after Play until Stop.
 		public bool isPlaying
 		{
 			get;
@@ -64,11 +46,6 @@ namespace UnityEngine
 		}
 
 		public void Stop()
-		{
-			isPlaying = false;
-		}
-
-		public void Pause()
 		{
 			isPlaying = false;
 		}

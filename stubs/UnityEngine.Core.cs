@@ -13,7 +13,6 @@ namespace UnityEngine
 		private string m_Name = "";
 		private readonly int m_InstanceId = ++s_NextInstanceId;
 		internal bool m_Destroyed;
-		internal bool m_DestroyPending;
 
 		public virtual string name
 		{
@@ -71,17 +70,6 @@ namespace UnityEngine
 		{
 			return name + " (" + GetType().FullName + ")";
 		}
-
-		// Destroyed at the end of the current frame (after LateUpdate).
-		public static void Destroy(Object obj)
-		{
-			EngineLoop.ScheduleDestroy(obj);
-		}
-
-		public static void DestroyImmediate(Object obj)
-		{
-			EngineLoop.DestroyNow(obj);
-		}
 	}
 
 	public sealed class GameObject : Object
@@ -91,10 +79,6 @@ namespace UnityEngine
 		private bool m_ActiveSelf = true;
 		private string m_Tag = "Untagged";
 		private int m_Layer;
-
-		public GameObject() : this("New Game Object")
-		{
-		}
 
 		public GameObject(string name) : this(name, null)
 		{
@@ -258,11 +242,6 @@ namespace UnityEngine
 		}
 
 		// This object is always searched; descendants only when active, unless includeInactive.
-		public T GetComponentInChildren<T>()
-		{
-			return GetComponentInChildren<T>(false);
-		}
-
 		public T GetComponentInChildren<T>(bool includeInactive)
 		{
 			Component c = GetComponentInChildren(typeof(T), includeInactive);
@@ -293,11 +272,6 @@ namespace UnityEngine
 		}
 
 		// This object is always searched; ancestors only when active, unless includeInactive.
-		public T GetComponentInParent<T>()
-		{
-			return GetComponentInParent<T>(false);
-		}
-
 		public T GetComponentInParent<T>(bool includeInactive)
 		{
 			Component c = GetComponent(typeof(T));
@@ -345,25 +319,9 @@ namespace UnityEngine
 			}
 		}
 
-		public string tag
-		{
-			get { return m_GameObject.tag; }
-			set { m_GameObject.tag = value; }
-		}
-
-		public bool CompareTag(string tag)
-		{
-			return m_GameObject.CompareTag(tag);
-		}
-
 		public T GetComponent<T>()
 		{
 			return m_GameObject.GetComponent<T>();
-		}
-
-		public Component GetComponent(Type type)
-		{
-			return m_GameObject.GetComponent(type);
 		}
 
 		public T[] GetComponents<T>()
@@ -376,19 +334,9 @@ namespace UnityEngine
 			return m_GameObject.GetComponentInChildren<T>(false);
 		}
 
-		public T GetComponentInChildren<T>(bool includeInactive)
-		{
-			return m_GameObject.GetComponentInChildren<T>(includeInactive);
-		}
-
 		public T GetComponentInParent<T>()
 		{
 			return m_GameObject.GetComponentInParent<T>(false);
-		}
-
-		public T GetComponentInParent<T>(bool includeInactive)
-		{
-			return m_GameObject.GetComponentInParent<T>(includeInactive);
 		}
 
 		// Called once the component is attached to its GameObject, for engine-side registration.
@@ -549,12 +497,6 @@ namespace UnityEngine
 			set { rotation = Quaternion.Euler(value); }
 		}
 
-		public Vector3 localEulerAngles
-		{
-			get { return m_LocalRotation.eulerAngles; }
-			set { m_LocalRotation = Quaternion.Euler(value); }
-		}
-
 		public Vector3 forward
 		{
 			get { return rotation * Vector3.forward; }
@@ -563,11 +505,6 @@ namespace UnityEngine
 		public Vector3 up
 		{
 			get { return rotation * Vector3.up; }
-		}
-
-		public Vector3 right
-		{
-			get { return rotation * Vector3.right; }
 		}
 
 		// Local point to world, composing translation, rotation and scale through every parent.
@@ -601,10 +538,6 @@ namespace UnityEngine
 
 	public class UnityException : Exception
 	{
-		public UnityException()
-		{
-		}
-
 		public UnityException(string message) : base(message)
 		{
 		}
@@ -647,16 +580,6 @@ namespace UnityEngine
 			EngineLoop.StopCoroutines(this, c => c.m_MethodName == methodName);
 		}
 
-		public void StopCoroutine(IEnumerator routine)
-		{
-			EngineLoop.StopCoroutines(this, c => ReferenceEquals(c.m_Routine, routine));
-		}
-
-		public void StopCoroutine(Coroutine routine)
-		{
-			EngineLoop.StopCoroutines(this, c => ReferenceEquals(c, routine));
-		}
-
 		public void StopAllCoroutines()
 		{
 			EngineLoop.StopCoroutines(this, null);
@@ -671,16 +594,6 @@ namespace UnityEngine
 		public void CancelInvoke()
 		{
 			EngineLoop.CancelInvokes(this, null);
-		}
-
-		public void CancelInvoke(string methodName)
-		{
-			EngineLoop.CancelInvokes(this, methodName);
-		}
-
-		public bool IsInvoking(string methodName)
-		{
-			return EngineLoop.IsInvoking(this, methodName);
 		}
 	}
 
@@ -723,11 +636,6 @@ namespace UnityEngine
 			get;
 			set;
 		}
-
-		public WaitForSecondsRealtime(float time)
-		{
-			waitTime = time;
-		}
 	}
 
 	public static class Time
@@ -762,16 +670,6 @@ namespace UnityEngine
 		public static float time
 		{
 			get { return (float)(s_InFixedStep ? s_FixedTime : s_Time); }
-		}
-
-		public static float fixedTime
-		{
-			get { return (float)s_FixedTime; }
-		}
-
-		public static float unscaledTime
-		{
-			get { return (float)s_UnscaledTime; }
 		}
 
 		public static float timeScale
@@ -809,15 +707,7 @@ namespace UnityEngine
 	}
 	public struct LayerMask
 	{
-		private static readonly string[] s_BuiltinLayers = { "Default", "TransparentFX", "Ignore Raycast", null, "Water", "UI" };
-
 		private int m_Mask;
-
-		public int value
-		{
-			get { return m_Mask; }
-			set { m_Mask = value; }
-		}
 
 		public static implicit operator int(LayerMask mask)
 		{
@@ -828,30 +718,6 @@ namespace UnityEngine
 		{
 			LayerMask mask;
 			mask.m_Mask = intVal;
-			return mask;
-		}
-
-		// Only Unity's built-in layers are known by name.
-		public static int NameToLayer(string layerName)
-		{
-			if (layerName == null)
-			{
-				return -1;
-			}
-			return Array.IndexOf(s_BuiltinLayers, layerName);
-		}
-
-		public static int GetMask(params string[] layerNames)
-		{
-			int mask = 0;
-			foreach (string layerName in layerNames)
-			{
-				int layer = NameToLayer(layerName);
-				if (layer >= 0)
-				{
-					mask |= 1 << layer;
-				}
-			}
 			return mask;
 		}
 	}

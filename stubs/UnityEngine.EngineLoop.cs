@@ -165,11 +165,6 @@ namespace UnityEngine
 			component.OnAttached();
 		}
 
-		internal static IEnumerable<GameObject> AllGameObjects()
-		{
-			return m_GameObjects;
-		}
-
 		// ---- Messages ----
 
 		// The most-derived declaration of a message, any access level, found walking up the class
@@ -354,16 +349,6 @@ namespace UnityEngine
 
 		// ---- Destroy ----
 
-		internal static void ScheduleDestroy(Object obj)
-		{
-			if (Object.IsNull(obj) || obj.m_DestroyPending)
-			{
-				return;
-			}
-			obj.m_DestroyPending = true;
-			m_PendingDestroy.Add(obj);
-		}
-
 		private static void ProcessDestroys()
 		{
 			while (m_PendingDestroy.Count > 0)
@@ -391,7 +376,6 @@ namespace UnityEngine
 			}
 			else if (obj is Transform)
 			{
-				obj.m_DestroyPending = false;
 				Debug.LogError("Can't destroy Transform component of '" + obj.name + "'. If you want to destroy the game object, please call 'Destroy' on the game object instead.");
 			}
 			else if (obj is Component)
@@ -700,18 +684,6 @@ namespace UnityEngine
 					m_NeedsCompaction = true;
 				}
 			}
-		}
-
-		internal static bool IsInvoking(MonoBehaviour target, string methodName)
-		{
-			foreach (PendingInvoke invoke in m_Invokes)
-			{
-				if (!invoke.cancelled && ReferenceEquals(invoke.target, target) && (methodName == null || invoke.methodName == methodName))
-				{
-					return true;
-				}
-			}
-			return false;
 		}
 
 		private static void RunInvokes()

@@ -7,7 +7,6 @@ namespace UnityEngine.EventSystems
 
 	public struct RaycastResult
 	{
-		public GameObject gameObject;
 		public Vector2 screenPosition;
 	}
 
@@ -25,12 +24,6 @@ namespace UnityEngine.EventSystems
 		}
 
 		public int pointerId
-		{
-			get;
-			set;
-		}
-
-		public Vector2 position
 		{
 			get;
 			set;
@@ -60,10 +53,5 @@ namespace UnityEngine.EventSystems
 	public interface IDragHandler : IEventSystemHandler
 	{
 		void OnDrag(PointerEventData eventData);
-	}
-
-	public interface IPointerClickHandler : IEventSystemHandler
-	{
-		void OnPointerClick(PointerEventData eventData);
 	}
 }

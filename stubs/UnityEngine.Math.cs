@@ -17,17 +17,7 @@ namespace UnityEngine
 			return Math.Abs(f);
 		}
 
-		public static int Abs(int value)
-		{
-			return Math.Abs(value);
-		}
-
 		public static float Min(float a, float b)
-		{
-			return a < b ? a : b;
-		}
-
-		public static int Min(int a, int b)
 		{
 			return a < b ? a : b;
 		}
@@ -78,20 +68,6 @@ namespace UnityEngine
 			return a + (b - a) * Clamp01(t);
 		}
 
-		public static float LerpUnclamped(float a, float b, float t)
-		{
-			return a + (b - a) * t;
-		}
-
-		public static float InverseLerp(float a, float b, float value)
-		{
-			if (a != b)
-			{
-				return Clamp01((value - a) / (b - a));
-			}
-			return 0f;
-		}
-
 		public static bool Approximately(float a, float b)
 		{
 			return Abs(b - a) < Max(1E-06f * Max(Abs(a), Abs(b)), Epsilon * 8f);
@@ -102,29 +78,9 @@ namespace UnityEngine
 			return (float)Math.Floor(f);
 		}
 
-		public static float Ceil(float f)
-		{
-			return (float)Math.Ceiling(f);
-		}
-
-		public static int FloorToInt(float f)
-		{
-			return (int)Math.Floor(f);
-		}
-
 		public static int CeilToInt(float f)
 		{
 			return (int)Math.Ceiling(f);
-		}
-
-		public static float Round(float f)
-		{
-			return (float)Math.Round(f);
-		}
-
-		public static int RoundToInt(float f)
-		{
-			return (int)Math.Round(f);
 		}
 
 		public static float Sign(float f)
@@ -132,24 +88,9 @@ namespace UnityEngine
 			return f >= 0f ? 1f : -1f;
 		}
 
-		public static float Sqrt(float f)
-		{
-			return (float)Math.Sqrt(f);
-		}
-
 		public static float Sin(float f)
 		{
 			return (float)Math.Sin(f);
-		}
-
-		public static float Cos(float f)
-		{
-			return (float)Math.Cos(f);
-		}
-
-		public static float Tan(float f)
-		{
-			return (float)Math.Tan(f);
 		}
 
 		public static float Asin(float f)
@@ -157,43 +98,14 @@ namespace UnityEngine
 			return (float)Math.Asin(f);
 		}
 
-		public static float Acos(float f)
-		{
-			return (float)Math.Acos(f);
-		}
-
 		public static float Atan2(float y, float x)
 		{
 			return (float)Math.Atan2(y, x);
 		}
 
-		public static float Pow(float f, float p)
-		{
-			return (float)Math.Pow(f, p);
-		}
-
-		public static float Repeat(float t, float length)
-		{
-			return Clamp(t - Floor(t / length) * length, 0f, length);
-		}
-
-		public static float MoveTowards(float current, float target, float maxDelta)
-		{
-			if (Abs(target - current) <= maxDelta)
-			{
-				return target;
-			}
-			return current + Sign(target - current) * maxDelta;
-		}
-
 		public static float SmoothDamp(float current, float target, ref float currentVelocity, float smoothTime)
 		{
 			return SmoothDamp(current, target, ref currentVelocity, smoothTime, Infinity, Time.deltaTime);
-		}
-
-		public static float SmoothDamp(float current, float target, ref float currentVelocity, float smoothTime, float maxSpeed)
-		{
-			return SmoothDamp(current, target, ref currentVelocity, smoothTime, maxSpeed, Time.deltaTime);
 		}
 
 		// Critically damped spring (Game Programming Gems 4, 1.10), as Unity documents for SmoothDamp.
@@ -231,56 +143,14 @@ namespace UnityEngine
 			this.y = y;
 		}
 
-		public float this[int index]
-		{
-			get
-			{
-				switch (index)
-				{
-					case 0: return x;
-					case 1: return y;
-					default: throw new IndexOutOfRangeException("Invalid Vector2 index!");
-				}
-			}
-			set
-			{
-				switch (index)
-				{
-					case 0: x = value; break;
-					case 1: y = value; break;
-					default: throw new IndexOutOfRangeException("Invalid Vector2 index!");
-				}
-			}
-		}
-
 		public static Vector2 zero
 		{
 			get { return new Vector2(0f, 0f); }
 		}
 
-		public static Vector2 one
-		{
-			get { return new Vector2(1f, 1f); }
-		}
-
 		public static Vector2 up
 		{
 			get { return new Vector2(0f, 1f); }
-		}
-
-		public static Vector2 down
-		{
-			get { return new Vector2(0f, -1f); }
-		}
-
-		public static Vector2 left
-		{
-			get { return new Vector2(-1f, 0f); }
-		}
-
-		public static Vector2 right
-		{
-			get { return new Vector2(1f, 0f); }
 		}
 
 		public float sqrMagnitude
@@ -345,22 +215,6 @@ namespace UnityEngine
 			return new Vector2(a.x + (b.x - a.x) * t, a.y + (b.y - a.y) * t);
 		}
 
-		public static Vector2 MoveTowards(Vector2 current, Vector2 target, float maxDistanceDelta)
-		{
-			Vector2 delta = target - current;
-			float dist = delta.magnitude;
-			if (dist <= maxDistanceDelta || dist == 0f)
-			{
-				return target;
-			}
-			return current + delta / dist * maxDistanceDelta;
-		}
-
-		public static Vector2 Scale(Vector2 a, Vector2 b)
-		{
-			return new Vector2(a.x * b.x, a.y * b.y);
-		}
-
 		public static Vector2 operator +(Vector2 a, Vector2 b)
 		{
 			return new Vector2(a.x + b.x, a.y + b.y);
@@ -377,11 +231,6 @@ namespace UnityEngine
 		}
 
 		public static Vector2 operator *(Vector2 a, float d)
-		{
-			return new Vector2(a.x * d, a.y * d);
-		}
-
-		public static Vector2 operator *(float d, Vector2 a)
 		{
 			return new Vector2(a.x * d, a.y * d);
 		}
@@ -425,11 +274,6 @@ namespace UnityEngine
 		{
 			return x.GetHashCode() ^ (y.GetHashCode() << 2);
 		}
-
-		public override string ToString()
-		{
-			return string.Format(CultureInfo.InvariantCulture, "({0:F1}, {1:F1})", x, y);
-		}
 	}
 
 	public struct Vector3 : IEquatable<Vector3>
@@ -443,37 +287,6 @@ namespace UnityEngine
 			this.x = x;
 			this.y = y;
 			this.z = z;
-		}
-
-		public Vector3(float x, float y)
-		{
-			this.x = x;
-			this.y = y;
-			z = 0f;
-		}
-
-		public float this[int index]
-		{
-			get
-			{
-				switch (index)
-				{
-					case 0: return x;
-					case 1: return y;
-					case 2: return z;
-					default: throw new IndexOutOfRangeException("Invalid Vector3 index!");
-				}
-			}
-			set
-			{
-				switch (index)
-				{
-					case 0: x = value; break;
-					case 1: y = value; break;
-					case 2: z = value; break;
-					default: throw new IndexOutOfRangeException("Invalid Vector3 index!");
-				}
-			}
 		}
 
 		public static Vector3 zero
@@ -491,29 +304,9 @@ namespace UnityEngine
 			get { return new Vector3(0f, 1f, 0f); }
 		}
 
-		public static Vector3 down
-		{
-			get { return new Vector3(0f, -1f, 0f); }
-		}
-
-		public static Vector3 left
-		{
-			get { return new Vector3(-1f, 0f, 0f); }
-		}
-
-		public static Vector3 right
-		{
-			get { return new Vector3(1f, 0f, 0f); }
-		}
-
 		public static Vector3 forward
 		{
 			get { return new Vector3(0f, 0f, 1f); }
-		}
-
-		public static Vector3 back
-		{
-			get { return new Vector3(0f, 0f, -1f); }
 		}
 
 		public float sqrMagnitude
@@ -531,11 +324,6 @@ namespace UnityEngine
 			get { return Normalize(this); }
 		}
 
-		public void Normalize()
-		{
-			this = Normalize(this);
-		}
-
 		public static Vector3 Normalize(Vector3 value)
 		{
 			float mag = value.magnitude;
@@ -544,11 +332,6 @@ namespace UnityEngine
 				return value / mag;
 			}
 			return zero;
-		}
-
-		public static float Distance(Vector3 a, Vector3 b)
-		{
-			return (a - b).magnitude;
 		}
 
 		public static float Dot(Vector3 a, Vector3 b)
@@ -578,17 +361,6 @@ namespace UnityEngine
 			return new Vector3(a.x + (b.x - a.x) * t, a.y + (b.y - a.y) * t, a.z + (b.z - a.z) * t);
 		}
 
-		public static Vector3 MoveTowards(Vector3 current, Vector3 target, float maxDistanceDelta)
-		{
-			Vector3 delta = target - current;
-			float dist = delta.magnitude;
-			if (dist <= maxDistanceDelta || dist == 0f)
-			{
-				return target;
-			}
-			return current + delta / dist * maxDistanceDelta;
-		}
-
 		public static Vector3 Scale(Vector3 a, Vector3 b)
 		{
 			return new Vector3(a.x * b.x, a.y * b.y, a.z * b.z);
@@ -604,17 +376,7 @@ namespace UnityEngine
 			return new Vector3(a.x - b.x, a.y - b.y, a.z - b.z);
 		}
 
-		public static Vector3 operator -(Vector3 a)
-		{
-			return new Vector3(-a.x, -a.y, -a.z);
-		}
-
 		public static Vector3 operator *(Vector3 a, float d)
-		{
-			return new Vector3(a.x * d, a.y * d, a.z * d);
-		}
-
-		public static Vector3 operator *(float d, Vector3 a)
 		{
 			return new Vector3(a.x * d, a.y * d, a.z * d);
 		}
@@ -622,16 +384,6 @@ namespace UnityEngine
 		public static Vector3 operator /(Vector3 a, float d)
 		{
 			return new Vector3(a.x / d, a.y / d, a.z / d);
-		}
-
-		public static bool operator ==(Vector3 a, Vector3 b)
-		{
-			return (a - b).sqrMagnitude < 9.99999944E-11f;
-		}
-
-		public static bool operator !=(Vector3 a, Vector3 b)
-		{
-			return !(a == b);
 		}
 
 		public bool Equals(Vector3 other)
@@ -714,21 +466,6 @@ namespace UnityEngine
 			return new Quaternion(-q.x / n, -q.y / n, -q.z / n, q.w / n);
 		}
 
-		public static float Dot(Quaternion a, Quaternion b)
-		{
-			return a.x * b.x + a.y * b.y + a.z * b.z + a.w * b.w;
-		}
-
-		public static float Angle(Quaternion a, Quaternion b)
-		{
-			float dot = Math.Min(Math.Abs(Dot(a, b)), 1f);
-			if (dot > 0.999999f)
-			{
-				return 0f;
-			}
-			return (float)Math.Acos(dot) * 2f * Mathf.Rad2Deg;
-		}
-
 		public Vector3 eulerAngles
 		{
 			get
@@ -807,16 +544,6 @@ namespace UnityEngine
 				(xz - wy) * v.x + (yz + wx) * v.y + (1f - (xx + yy)) * v.z);
 		}
 
-		public static bool operator ==(Quaternion a, Quaternion b)
-		{
-			return Dot(a, b) > 0.999999f;
-		}
-
-		public static bool operator !=(Quaternion a, Quaternion b)
-		{
-			return !(a == b);
-		}
-
 		public bool Equals(Quaternion other)
 		{
 			return x.Equals(other.x) && y.Equals(other.y) && z.Equals(other.z) && w.Equals(other.w);
@@ -843,12 +570,6 @@ namespace UnityEngine
 		private Vector3 m_Normal;
 		private float m_Distance;
 
-		public Plane(Vector3 inNormal, Vector3 inPoint)
-		{
-			m_Normal = Vector3.Normalize(inNormal);
-			m_Distance = -Vector3.Dot(m_Normal, inPoint);
-		}
-
 		public Plane(Vector3 a, Vector3 b, Vector3 c)
 		{
 			m_Normal = Vector3.Normalize(Vector3.Cross(b - a, c - a));
@@ -860,20 +581,9 @@ namespace UnityEngine
 			get { return m_Normal; }
 			set { m_Normal = value; }
 		}
-
-		public float distance
-		{
-			get { return m_Distance; }
-			set { m_Distance = value; }
-		}
-
-		public float GetDistanceToPoint(Vector3 point)
-		{
-			return Vector3.Dot(m_Normal, point) + m_Distance;
-		}
 	}
 
-	public struct Color : IEquatable<Color>
+	public struct Color
 	{
 		public float r;
 		public float g;
@@ -888,137 +598,9 @@ namespace UnityEngine
 			this.a = a;
 		}
 
-		public Color(float r, float g, float b)
-		{
-			this.r = r;
-			this.g = g;
-			this.b = b;
-			a = 1f;
-		}
-
 		public static Color white
 		{
 			get { return new Color(1f, 1f, 1f, 1f); }
-		}
-
-		public static Color black
-		{
-			get { return new Color(0f, 0f, 0f, 1f); }
-		}
-
-		public static Color red
-		{
-			get { return new Color(1f, 0f, 0f, 1f); }
-		}
-
-		public static Color green
-		{
-			get { return new Color(0f, 1f, 0f, 1f); }
-		}
-
-		public static Color blue
-		{
-			get { return new Color(0f, 0f, 1f, 1f); }
-		}
-
-		public static Color yellow
-		{
-			get { return new Color(1f, 0.921568632f, 0.0156862754f, 1f); }
-		}
-
-		public static Color cyan
-		{
-			get { return new Color(0f, 1f, 1f, 1f); }
-		}
-
-		public static Color magenta
-		{
-			get { return new Color(1f, 0f, 1f, 1f); }
-		}
-
-		public static Color gray
-		{
-			get { return new Color(0.5f, 0.5f, 0.5f, 1f); }
-		}
-
-		public static Color grey
-		{
-			get { return new Color(0.5f, 0.5f, 0.5f, 1f); }
-		}
-
-		public static Color clear
-		{
-			get { return new Color(0f, 0f, 0f, 0f); }
-		}
-
-		public static bool operator ==(Color lhs, Color rhs)
-		{
-			float dr = lhs.r - rhs.r;
-			float dg = lhs.g - rhs.g;
-			float db = lhs.b - rhs.b;
-			float da = lhs.a - rhs.a;
-			return dr * dr + dg * dg + db * db + da * da < 9.99999944E-11f;
-		}
-
-		public static bool operator !=(Color lhs, Color rhs)
-		{
-			return !(lhs == rhs);
-		}
-
-		public static implicit operator Color(Color32 c)
-		{
-			return new Color(c.r / 255f, c.g / 255f, c.b / 255f, c.a / 255f);
-		}
-
-		public bool Equals(Color other)
-		{
-			return r.Equals(other.r) && g.Equals(other.g) && b.Equals(other.b) && a.Equals(other.a);
-		}
-
-		public override bool Equals(object other)
-		{
-			return other is Color && Equals((Color)other);
-		}
-
-		public override int GetHashCode()
-		{
-			return r.GetHashCode() ^ (g.GetHashCode() << 2) ^ (b.GetHashCode() >> 2) ^ (a.GetHashCode() >> 1);
-		}
-
-		public override string ToString()
-		{
-			return string.Format(CultureInfo.InvariantCulture, "RGBA({0:F3}, {1:F3}, {2:F3}, {3:F3})", r, g, b, a);
-		}
-	}
-
-	public struct Color32
-	{
-		public byte r;
-		public byte g;
-		public byte b;
-		public byte a;
-
-		public Color32(byte r, byte g, byte b, byte a)
-		{
-			this.r = r;
-			this.g = g;
-			this.b = b;
-			this.a = a;
-		}
-
-		public static implicit operator Color32(Color c)
-		{
-			return new Color32(ToByte(c.r), ToByte(c.g), ToByte(c.b), ToByte(c.a));
-		}
-
-		private static byte ToByte(float f)
-		{
-			return (byte)Math.Round(Mathf.Clamp01(f) * 255f);
-		}
-
-		public override string ToString()
-		{
-			return string.Format(CultureInfo.InvariantCulture, "RGBA({0}, {1}, {2}, {3})", r, g, b, a);
 		}
 	}
 

@@ -203,16 +203,6 @@ namespace UnityEngine
 		{
 			get { return (object)collider == null ? null : collider.gameObject; }
 		}
-
-		public Transform transform
-		{
-			get { return (object)collider == null ? null : collider.transform; }
-		}
-
-		public int contactCount
-		{
-			get { return contacts == null ? 0 : contacts.Length; }
-		}
 	}
 
 	public struct RaycastHit2D
@@ -247,16 +237,6 @@ namespace UnityEngine
 			internal set;
 		}
 
-		public Transform transform
-		{
-			get { return (object)collider == null ? null : collider.transform; }
-		}
-
-		public Rigidbody2D rigidbody
-		{
-			get { return (object)collider == null ? null : collider.attachedRigidbody; }
-		}
-
 		public static implicit operator bool(RaycastHit2D hit)
 		{
 			return (object)hit.collider != null;
@@ -271,8 +251,6 @@ namespace UnityEngine
 			public CircleCollider2D b;
 			public bool trigger;
 		}
-
-		public const int AllLayers = -1;
 
 		private static readonly List<Rigidbody2D> m_Bodies = new List<Rigidbody2D>();
 		private static readonly List<Collider2D> m_Colliders = new List<Collider2D>();
@@ -466,11 +444,6 @@ namespace UnityEngine
 			collision.otherRigidbody = self.attachedRigidbody;
 			collision.contacts = new ContactPoint2D[] { contact };
 			SendToSide(self, "OnCollisionEnter2D", collision, typeof(Collision2D));
-		}
-
-		public static RaycastHit2D Linecast(Vector2 start, Vector2 end)
-		{
-			return Linecast(start, end, AllLayers);
 		}
 
 		// The first enabled, non-trigger circle on an active object in the mask that the segment

@@ -79,20 +79,6 @@ namespace UnityEngine
 			return Get(key) != null;
 		}
 
-		public static void DeleteKey(string key)
-		{
-			Load();
-			m_Values.Remove(key);
-			Save();
-		}
-
-		public static void DeleteAll()
-		{
-			Load();
-			m_Values.Clear();
-			Save();
-		}
-
 		public static void Save()
 		{
 			Load();

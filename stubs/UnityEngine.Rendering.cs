@@ -17,21 +17,6 @@ namespace UnityEngine
 	{
 	}
 
-	public class SpriteRenderer : Renderer
-	{
-		public Sprite sprite
-		{
-			get;
-			set;
-		}
-
-		public Color color
-		{
-			get;
-			set;
-		} = Color.white;
-	}
-
 	public class Sprite : Object
 	{
 		public Sprite(string name)
@@ -52,41 +37,10 @@ namespace UnityEngine
 		{
 			isPlaying = true;
 		}
-
-		public void Stop()
-		{
-			isPlaying = false;
-		}
 	}
 
 	public class Camera : Behaviour
 	{
-		// The first enabled camera tagged "MainCamera" on an active object.
-		public static Camera main
-		{
-			get
-			{
-				foreach (GameObject go in EngineLoop.AllGameObjects())
-				{
-					if (go.CompareTag("MainCamera") && go.activeInHierarchy)
-					{
-						Camera camera = go.GetComponent<Camera>();
-						if (camera != null && camera.enabled)
-						{
-							return camera;
-						}
-					}
-				}
-				return null;
-			}
-		}
-
-		public float fieldOfView
-		{
-			get;
-			set;
-		} = 60f;
-
 		// How many times Render was called.
 		public int renderCount
 		{
