@@ -44,6 +44,12 @@ namespace UnityEngine
 			set;
 		} = 720;
 
+		public static int height
+		{
+			get;
+			set;
+		} = 1280;
+
 		public static float dpi
 		{
 			get;
@@ -53,6 +59,7 @@ namespace UnityEngine
 		internal static void ResetState()
 		{
 			width = 720;
+			height = 1280;
 			dpi = 320f;
 		}
 	}

@@ -13,6 +13,7 @@ namespace UnityEngine
 		private string m_Name = "";
 		private readonly int m_InstanceId = ++s_NextInstanceId;
 		internal bool m_Destroyed;
+		internal bool m_DestroyPending;
 
 		public virtual string name
 		{
@@ -69,6 +70,12 @@ namespace UnityEngine
 		public override string ToString()
 		{
 			return name + " (" + GetType().FullName + ")";
+		}
+
+		// Destroyed at the end of the current frame (after LateUpdate).
+		public static void Destroy(Object obj)
+		{
+			EngineLoop.ScheduleDestroy(obj);
 		}
 	}
 

@@ -349,6 +349,16 @@ namespace UnityEngine
 
 		// ---- Destroy ----
 
+		internal static void ScheduleDestroy(Object obj)
+		{
+			if (Object.IsNull(obj) || obj.m_DestroyPending)
+			{
+				return;
+			}
+			obj.m_DestroyPending = true;
+			m_PendingDestroy.Add(obj);
+		}
+
 		private static void ProcessDestroys()
 		{
 			while (m_PendingDestroy.Count > 0)
@@ -376,6 +386,7 @@ namespace UnityEngine
 			}
 			else if (obj is Transform)
 			{
+				obj.m_DestroyPending = false;
 				Debug.LogError("Can't destroy Transform component of '" + obj.name + "'. If you want to destroy the game object, please call 'Destroy' on the game object instead.");
 			}
 			else if (obj is Component)
