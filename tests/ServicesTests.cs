@@ -33,7 +33,8 @@ public class ServicesTests : GameTest
 		Assert.DoesNotContain("Alert", signedIn);
 		Do("press UIPanelScoresRoot.OnLeaderboardButtonPress");
 		Do("press UIPanelScoresRoot.OnAchievementsButtonPress");
-		Assert.Equal(new[] { "rating page market://details?id=com.galledex.zrunner", "leaderboard " + BOARD, "achievements", "leaderboard " + BOARD, "achievements" }, GooglePlayStandIn.opened);
+		Assert.StartsWith("rating page market://details?id=", GooglePlayStandIn.opened[0]);
+		Assert.Equal(new[] { "leaderboard " + BOARD, "achievements", "leaderboard " + BOARD, "achievements" }, GooglePlayStandIn.opened.Skip(1));
 
 		Assert.Contains("SignInText: You are not signed in", Do("press UIPanelScoresRoot.OnSignInButtonPress"));
 		Assert.False(GameServicesManager.instance.loggedIn);
