@@ -112,7 +112,7 @@ public static class Scene
 		Set(controller, "m_DashStamina", 0.3f);
 		Set(controller, "m_StaminaRecharge", 0.1f);
 		Set(controller, "m_StaminaRechargeBoost", 0.2f);
-		Set(controller, "m_StuckSpeed", 1f);
+		Set(controller, "m_StuckSpeed", 2f);
 		Fill(controller);
 		Get<GameObject>(controller, "m_FoodHalo").SetActive(false);
 		Get<TrailRenderer>(controller, "m_TurboTrail").enabled = false;

@@ -270,7 +270,7 @@ public class RaceTests : GameTest
 	}
 
 	[Fact]
-	public void HudShowsTheShieldAndPowerupAndBeingStuckPausesWithTheDialog()
+	public void HudShowsTheShieldAndThePowerupsLife()
 	{
 		Boot();
 		Chances(0f, 0, 0f);
@@ -285,18 +285,27 @@ public class RaceTests : GameTest
 		Assert.Contains("PowerupGroup: " + active.GetCount() + " [" + active.life.ToString("F2", CultureInfo.InvariantCulture) + "]", hud);
 		Assert.True(active.life < 0.9f);
 		Assert.Contains(Distance(), hud);
+	}
 
+	[Fact]
+	public void HeldAgainstTheRoadsSideTheRunnerIsStuckAndTheDialogStopsTheRace()
+	{
+		Boot();
+		Do("press UIPanelStart.OnButtonPressRun");
+		Do("wait 1");
 		Do("touch down 400 100");
 		Do("touch drag 100 100");
 		foreach(string answer in new string[] { "No", "Yes" })
 		{
+			// Not before the 5-second timeout, counted from the dialog's No as from the start.
+			Do("wait 4.9");
+			Assert.Equal(UIPanelHandle.None, InterfaceManager.instance.state);
 			float stuck = Time.time;
 			while(InterfaceManager.instance.state == UIPanelHandle.None)
 			{
 				Do("wait 0.1");
-				Assert.True(Time.time < stuck + 15f);
+				Assert.True(Time.time < stuck + 10f);
 			}
-			Assert.True(Time.time > stuck + 5f);
 			Assert.Contains("Description: You appear to be stuck.", Do("screen"));
 			Assert.Equal(0f, Time.timeScale);
 			Do("press UIPanelDialog.OnButtonPress" + answer);
@@ -306,6 +315,8 @@ public class RaceTests : GameTest
 		}
 		Do("wait 2");
 		Assert.Equal(UIPanelHandle.Snapshot, InterfaceManager.instance.state);
+		Do("wait 5");
+		Assert.Equal(UIPanelHandle.GameOverMenu, InterfaceManager.instance.state);
 	}
 
 	[Fact]
