@@ -152,42 +152,12 @@ namespace UnityEngine
 			get;
 			internal set;
 		}
-
-		public Collider2D collider
-		{
-			get;
-			internal set;
-		}
-
-		public Collider2D otherCollider
-		{
-			get;
-			internal set;
-		}
 	}
 
 	// Describes the other side of a collision to the side receiving it.
 	public class Collision2D
 	{
 		public Collider2D collider
-		{
-			get;
-			internal set;
-		}
-
-		public Collider2D otherCollider
-		{
-			get;
-			internal set;
-		}
-
-		public Rigidbody2D rigidbody
-		{
-			get;
-			internal set;
-		}
-
-		public Rigidbody2D otherRigidbody
 		{
 			get;
 			internal set;
@@ -208,30 +178,6 @@ namespace UnityEngine
 	public struct RaycastHit2D
 	{
 		public Collider2D collider
-		{
-			get;
-			internal set;
-		}
-
-		public Vector2 point
-		{
-			get;
-			internal set;
-		}
-
-		public Vector2 normal
-		{
-			get;
-			internal set;
-		}
-
-		public float distance
-		{
-			get;
-			internal set;
-		}
-
-		public float fraction
 		{
 			get;
 			internal set;
@@ -435,13 +381,8 @@ namespace UnityEngine
 			ContactPoint2D contact = new ContactPoint2D();
 			contact.point = otherCenter + normal * other.worldRadius;
 			contact.normal = normal;
-			contact.collider = other;
-			contact.otherCollider = self;
 			Collision2D collision = new Collision2D();
 			collision.collider = other;
-			collision.otherCollider = self;
-			collision.rigidbody = other.attachedRigidbody;
-			collision.otherRigidbody = self.attachedRigidbody;
 			collision.contacts = new ContactPoint2D[] { contact };
 			SendToSide(self, "OnCollisionEnter2D", collision, typeof(Collision2D));
 		}
@@ -453,7 +394,6 @@ namespace UnityEngine
 			RaycastHit2D best = new RaycastHit2D();
 			float bestFraction = float.MaxValue;
 			Vector2 direction = end - start;
-			float length = direction.magnitude;
 			foreach (Collider2D collider in m_Colliders)
 			{
 				CircleCollider2D circle = collider as CircleCollider2D;
@@ -465,11 +405,9 @@ namespace UnityEngine
 				float radius = circle.worldRadius;
 				Vector2 fromCenter = start - center;
 				float fraction;
-				Vector2 normal;
 				if (fromCenter.sqrMagnitude <= radius * radius)
 				{
 					fraction = 0f;
-					normal = length > 0f ? -direction / length : Vector2.zero;
 				}
 				else
 				{
@@ -490,17 +428,12 @@ namespace UnityEngine
 					{
 						continue;
 					}
-					normal = (start + direction * fraction - center).normalized;
 				}
 				if (fraction < bestFraction)
 				{
 					bestFraction = fraction;
 					best = new RaycastHit2D();
 					best.collider = circle;
-					best.fraction = fraction;
-					best.point = start + direction * fraction;
-					best.normal = normal;
-					best.distance = length * fraction;
 				}
 			}
 			return best;
