@@ -31,6 +31,7 @@ public class UIPanelScoresAchievements : BaseUIPanel
         if (!m_Handled)
         {
             m_Handled = true;
+            InterfaceManager.instance.SetState(UIPanelHandle.ScoresRoot);
         }
     }
 

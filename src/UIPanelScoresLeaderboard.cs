@@ -43,6 +43,7 @@ public class UIPanelScoresLeaderboard : BaseUIPanel
         if (!m_Handled)
         {
             m_Handled = true;
+            InterfaceManager.instance.SetState(UIPanelHandle.ScoresRoot);
         }
     }
 

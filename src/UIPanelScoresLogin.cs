@@ -42,6 +42,7 @@ public class UIPanelScoresLogin : BaseUIPanel
         {
             m_Handled = true;
             m_InProgress = false;
+            InterfaceManager.instance.SetState(UIPanelHandle.ScoresRoot);
         }
     }
 

@@ -178,12 +178,16 @@ public class ServicesTests : GameTest
 		Assert.Equal(UIPanelHandle.ScoresLeaderboard, InterfaceManager.instance.state);
 		Assert.Contains("Row2: P2: #2: 10.25m", board);
 		Assert.Contains("Row3: : \n", board.Replace("\r", string.Empty));
+		Assert.Contains("== ScoresRoot ==", Do("back"));
 		ui.ShowAchievements(new bool[] { false, true, false, false, false, false, false });
 		string achievements = Do("screen");
 		Assert.Equal(UIPanelHandle.ScoresAchievements, InterfaceManager.instance.state);
 		Assert.Contains("Achievement1: Achievement 1: not yet <>", achievements);
 		Assert.Contains("Achievement2: Achievement 2: done <>", achievements);
+		Assert.Contains("== ScoresRoot ==", Do("press UIPanelScoresAchievements.OnCancel"));
 
+		Do("press InterfaceManager.SetState ScoresLogin");
+		Assert.Contains("== ScoresRoot ==", Do("back"));
 		Do("press InterfaceManager.SetState ScoresLogin");
 		Do("type UsernameText bob");
 		Do("type PasswordText pass");
