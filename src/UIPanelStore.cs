@@ -246,7 +246,7 @@ public class UIPanelStore : BaseUIPanel, IStoreListener
 			
 			Analytics.CustomEvent(eventName, dict);
 			
-			session.powerups.IncrementPowerups(item.powerup, 3);
+			session.powerups.IncrementPowerups(item.powerup, item.quantity);
 			
 			m_ItemCounterText.text = session.powerups.GetAvailablePowerups(item.powerup).ToString();
             Debug.Log("Bought a powerup: " + item.powerup.ToString());

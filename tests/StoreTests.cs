@@ -120,6 +120,7 @@ public class StoreTests : GameTest
 		Do("press UIPanelStart.OnButtonPressGameServices");
 		Do("press UIPanelScoresRoot.OnSignInButtonPress");
 		Do("back");
+		Scene.Get<UIPanelStore.StoreItem[]>(Host.Find("UIPanelStore"), "m_Items")[5].quantity = 5;
 		Do("press UIPanelStart.OnButtonPressStore");
 
 		string screen = Do(BUY);
@@ -132,6 +133,7 @@ public class StoreTests : GameTest
 		{
 			Do(RIGHT);
 		}
+		Assert.Contains("DescriptionText: 5x ", Do("screen"));
 		Assert.Contains("Icons <CoinFrenzy>", Do(BUY));
 		Assert.Contains("GemBankText: 1", Do("wait 0.3"));
 
@@ -139,7 +141,7 @@ public class StoreTests : GameTest
 		Assert.Equal(150, GameSession.instance.coinage);
 		Assert.Equal(1, GameSession.instance.gems);
 		Assert.Equal(3, GameSession.instance.powerups.GetAvailablePowerups(Powerup.Food));
-		Assert.Equal(3, GameSession.instance.powerups.GetAvailablePowerups(Powerup.CoinFrenzy));
+		Assert.Equal(5, GameSession.instance.powerups.GetAvailablePowerups(Powerup.CoinFrenzy));
 	}
 
 	[Fact]
