@@ -129,7 +129,7 @@ public class Host
 		return found;
 	}
 
-	private static System.Collections.Generic.IEnumerable<T> Walk<T>(Transform parent) where T : Component
+	public static System.Collections.Generic.IEnumerable<T> Walk<T>(Transform parent) where T : Component
 	{
 		foreach(T component in parent.GetComponents<T>())
 		{

@@ -261,7 +261,7 @@ public class ZombieSpawn : MonoBehaviour
                         // toward its old position.
                         zombie.rigidBody.position = localTransform.position;
 
-                        zombie.rigidBody.rotation = localTransform.rotation.z;
+                        zombie.rigidBody.rotation = localTransform.eulerAngles.z;
                     }
 
                     break;

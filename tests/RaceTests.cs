@@ -238,11 +238,16 @@ public class RaceTests : GameTest
 	{
 		Boot();
 		Chances(0f, 0, 1f);
+		foreach(ZombieSpawn spawn in Host.Walk<ZombieSpawn>(Scene.root.transform))
+		{
+			spawn.transform.rotation = Quaternion.Euler(0f, 0f, 30f);
+		}
 		Do("press UIPanelStart.OnButtonPressRun");
 		Player.shield = 100f;
 		Assert.Contains("chasers 0", RunTo(9f));
 		ZombieController zombie = Zombies().Single();
 		Assert.True(zombie.runner.idle);
+		Assert.Equal(30f, zombie.rigidBody.rotation, 2);
 		Assert.Contains("chasers 1", RunTo(10.5f));
 		Assert.True(zombie.runner.running);
 		Animator body = zombie.GetComponentInChildren<Animator>();
