@@ -96,12 +96,12 @@ public class InputHUDTouch : InputHUDBase, IPointerDownHandler, IPointerUpHandle
 
 	public void OnPointerDown(PointerEventData data)
 	{
-		if(running)
+		if(running && !m_Sliding)
 		{
 			Vector2 position = data.pointerCurrentRaycast.screenPosition;
 
 			// Only touches right of the left bound and below the top bound start a slide, leaving
-			// other areas for buttons.
+			// other areas for buttons; a second finger leaves the slide under way to the first.
 			if((position.x >= m_SliderLeft) && (position.y <= m_SliderTop))
 			{
 				m_Sliding = true;

@@ -95,15 +95,15 @@ public class UIPanelDialog : BaseUIPanel
 
 	protected override void OnHide()
 	{
+		// Runs before the reset, so it hides the icons that were shown.
+		m_YesObjects[(int)s_IconYes].SetActive(false);
+		m_NoObjects[(int)s_IconNo].SetActive(false);
+
 		s_Message = string.Empty;
 		s_OnYes = null;
 		s_OnNo = null;
 		s_IconYes = YesIcon.Tick;
 		s_IconNo = NoIcon.Cross;
-
-		// Runs after the reset, so it hides the default icons.
-		m_YesObjects[(int)s_IconYes].SetActive(false);
-		m_NoObjects[(int)s_IconNo].SetActive(false);
 	}
 
 	//---------------------------------------------------------------------
