@@ -42,7 +42,7 @@ public class InputHUDTouch : InputHUDBase, IPointerDownHandler, IPointerUpHandle
 		base.Activate();
 
 		// Slider bounds scale with screen width; at 960 pixels wide they become 400 and 240.
-		float resScale = (float)Screen.width / 480.0f;
+		float resScale = Screen.width / 480.0f;
 		m_SliderTop = 200.0f * resScale;
 		m_SliderLeft = 120.0f * resScale;
 
@@ -57,13 +57,12 @@ public class InputHUDTouch : InputHUDBase, IPointerDownHandler, IPointerUpHandle
 		}
 		else
 		{
-			float screenWidth = (float)Screen.width;
-			float platformDpi = dpi;
+			float screenWidth = Screen.width;
 
 			float dpiBasedWidth = 0.3f * screenWidth;
 
 			// Take the smallest
-			float modifiedWidth = Mathf.Min(dpiBasedWidth, platformDpi);
+			float modifiedWidth = Mathf.Min(dpiBasedWidth, dpi);
 
 			m_InputScale = 1.0f / modifiedWidth;
 		}

@@ -8,8 +8,6 @@ public class PickupSpawn : MonoBehaviour
 	private bool m_Valid;
 	private bool m_Triggered;
 
-	public PickupSpawn() {}
-
 	private void OnEnable()
 	{
 		m_LocalTransform = transform;
