@@ -39,6 +39,18 @@ public abstract class GameTest : IDisposable
 	}
 
 	/// <summary>
+	/// Runs frames until the race has ended into the snapshot panel.
+	/// </summary>
+	protected string RunToSnapshot()
+	{
+		for(int i = 0; i < 120 && InterfaceManager.instance.state != UIPanelHandle.Snapshot; i++)
+		{
+			Do("wait 0.5");
+		}
+		return Do("screen");
+	}
+
+	/// <summary>
 	/// A second start on the same prefs file.
 	/// </summary>
 	protected void Restart()

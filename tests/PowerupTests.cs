@@ -82,7 +82,7 @@ public class PowerupTests : GameTest
 		{
 			Do("wait 0.02");
 			Vector2 runner = PlayerController.instance.rigidBody.position;
-			zombie = All<ZombieController>().FirstOrDefault(z => z.gameObject.activeInHierarchy && z.GetComponent<Runner>().running && (z.rigidBody.position - runner).magnitude < 3f);
+			zombie = Host.Walk<ZombieController>(Scene.root.transform).FirstOrDefault(z => z.gameObject.activeInHierarchy && z.GetComponent<Runner>().running && (z.rigidBody.position - runner).magnitude < 3f);
 		}
 		Assert.NotNull(zombie);
 
@@ -173,7 +173,7 @@ public class PowerupTests : GameTest
 		Assert.True(PropManager.instance.frenzy);
 		Assert.Equal(itemsBoost, PropManager.instance.itemsBoost);
 		Do("wait 2");
-		List<Pickup> frenzied = All<Pickup>().Where(p => p.gameObject.activeInHierarchy && p.frenzied).ToList();
+		List<Pickup> frenzied = Host.Walk<Pickup>(Scene.root.transform).Where(p => p.gameObject.activeInHierarchy && p.frenzied).ToList();
 		Assert.NotEmpty(frenzied);
 
 		Do("press PowerupManager.DeactivatePowerup");
@@ -268,21 +268,5 @@ public class PowerupTests : GameTest
 			Do("wait 0.1");
 		}
 		return Scene.Get<Powerup>(item, "m_PowerUp");
-	}
-
-	private static IEnumerable<T> All<T>(Transform parent = null) where T : Component
-	{
-		parent = parent ?? Scene.root.transform;
-		foreach(T component in parent.GetComponents<T>())
-		{
-			yield return component;
-		}
-		for(int i = 0; i < parent.childCount; i++)
-		{
-			foreach(T component in All<T>(parent.GetChild(i)))
-			{
-				yield return component;
-			}
-		}
 	}
 }

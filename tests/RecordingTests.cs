@@ -109,15 +109,6 @@ public class RecordingTests : GameTest, IDisposable
 		Assert.DoesNotContain("GroupEPFace", menu);
 	}
 
-	private string RunToSnapshot()
-	{
-		for(int i = 0; i < 120 && InterfaceManager.instance.state != UIPanelHandle.Snapshot; i++)
-		{
-			Do("wait 0.5");
-		}
-		return Do("screen");
-	}
-
 	public new void Dispose()
 	{
 		Console.SetOut(m_Out);

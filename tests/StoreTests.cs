@@ -234,10 +234,7 @@ public class StoreTests : GameTest
 	{
 		Do("press UIPanelStart.OnButtonPressRun");
 		GameSession.instance.raceCoinage = coins;
-		for(int i = 0; i < 120 && InterfaceManager.instance.state != UIPanelHandle.Snapshot; i++)
-		{
-			Do("wait 0.5");
-		}
+		RunToSnapshot();
 		return Do("press UIPanelSnapshot.HandleBack");
 	}
 }
